@@ -14,9 +14,10 @@ if [ -z "${DISPLAY:-}" ]; then
   export DISPLAY=:99
   xdpyinfo >/dev/null 2>&1 || { Xvfb :99 -screen 0 1280x1024x24 >/dev/null 2>&1 & sleep 2; }
 fi
-if ! lpstat -r >/dev/null 2>&1; then
+# lpstat -r exits 0 either way, so its words tell whether the scheduler runs.
+if ! lpstat -r 2>/dev/null | grep -qx "scheduler is running"; then
   $sudo /usr/sbin/cupsd >/dev/null 2>&1 || true
-  sleep 2
+  for i in 1 2 3 4 5 6 7 8 9 10; do lpstat -r 2>/dev/null | grep -qx "scheduler is running" && break; sleep 1; done
 fi
 lpstat -v PDF >/dev/null 2>&1 || $sudo lpadmin -p PDF -v cups-pdf:/ -E -m lsb/usr/cups-pdf/CUPS-PDF_opt.ppd >/dev/null 2>&1 || true
 $sudo lpadmin -d PDF >/dev/null 2>&1 || true

@@ -360,7 +360,7 @@ namespace Tutorial
                         data.coords[position].Y > 68 &&
                         data.coords[position].Y < 420)
                     {
-                        this.cursor.SetState(Cursor.State.LargeEraser);
+                        this.cursor.SetState(Tutorial.Cursor.State.LargeEraser);
                     }
                     else if (data.times[this.position] >= 222160 &&
                         data.times[this.position] < 281494 &&
@@ -369,16 +369,16 @@ namespace Tutorial
                         data.coords[position].Y > 68 &&
                         data.coords[position].Y < 420)
                     {
-                        this.cursor.SetState(Cursor.State.SmallEraser);
+                        this.cursor.SetState(Tutorial.Cursor.State.SmallEraser);
                     }
                     else
                     {
-                        this.cursor.SetState(Cursor.State.Regular);
+                        this.cursor.SetState(Tutorial.Cursor.State.Regular);
                     }
 
                     // The SmallEraser is placed 5 pixels up and left of the recorded point; other
                     // states use the point as the top-left corner.
-                    if (this.cursor.state == Cursor.State.SmallEraser)
+                    if (this.cursor.state == Tutorial.Cursor.State.SmallEraser)
                     {
                         this.cursor.Location = new Point(data.coords[position].X - 5, data.coords[position].Y - 5);
                     }

@@ -35,7 +35,7 @@ namespace Photo_to_Cartoon
 
             // A failed license check only adds " Trial" after the version; both branches end the
             // first line with a newline.
-            if (License.CheckLicense())
+            if (License.License.CheckLicense())
                 lblAbout.Text = Application.ProductName + " " + strMajorMinor + "\n";
             else
                 lblAbout.Text = Application.ProductName + " " + strMajorMinor + " Trial\n";

@@ -9,11 +9,12 @@ using Microsoft.Win32;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
 
-namespace Photo_to_Cartoon {
+namespace License {
 	public class License {
 		public static int Trials;
 		public static bool Licensed;
 		public static int Key1, Key2, Key3;
+		public static string CompanyName, ProductName;
 
 		public License() {
 		}

@@ -18,7 +18,7 @@ using System.Threading;
 using System.Management;
 using Segmentation;
 using License;
-using Tutor;
+using Tutorial;
 
 namespace Photo_to_Cartoon
 {
@@ -2207,9 +2207,9 @@ namespace Photo_to_Cartoon
 			regKey = regKey.CreateSubKey(this.CompanyName);
 			regKey = regKey.CreateSubKey(this.ProductName);
 			regKey.SetValue("Tutorial", 1);
-			Tutor.Tutorial tutor = new Tutorial();
+			Player tutor = new Player();
 			tutor.Show();
-			tutor.Start();
+			tutor.SetMode(Player.Mode.Starting);
 		}
 
 		/// <summary>
@@ -2217,9 +2217,9 @@ namespace Photo_to_Cartoon
 		/// </summary>
 		private void mitTutorial_Click(object sender, System.EventArgs e)
 		{
-			Tutor.Tutorial tutor = new Tutorial();
+			Player tutor = new Player();
 			tutor.Show();
-			tutor.Start();
+			tutor.SetMode(Player.Mode.Starting);
 		}
 		
 		/// <summary>
@@ -2299,9 +2299,9 @@ namespace Photo_to_Cartoon
 				// reply leaves 0, so the offer returns next launch.
 				if (t.reply == 1)
 				{
-					Tutorial tutor = new Tutorial();
+					Player tutor = new Player();
 					tutor.Show();
-					tutor.Start();
+					tutor.SetMode(Player.Mode.Starting);
 					regKey.SetValue("Tutorial", 1);
 				}
 				else if (t.reply == 2)

@@ -280,7 +280,7 @@ namespace Sketcher
 						Point pixelB=new Point(pixel2.X,pixel1.Y);
 						double distanceA=Math.Sqrt((p.X*scale-pixelA.X)*(p.X*scale-pixelA.X)+(p.Y*scaleY-pixelA.Y)*(p.Y*scaleY-pixelA.Y))+Math.Sqrt((pnext.X*scale-pixelA.X)*(pnext.X*scale-pixelA.X)+(pnext.Y*scaleY-pixelA.Y)*(pnext.Y*scaleY-pixelA.Y));
 						double distanceB=Math.Sqrt((p.X*scale-pixelB.X)*(p.X*scale-pixelB.X)+(p.Y*scaleY-pixelB.Y)*(p.Y*scaleY-pixelB.Y))+Math.Sqrt((pnext.X*scale-pixelB.X)*(pnext.X*scale-pixelB.X)+(pnext.Y*scaleY-pixelB.Y)*(pnext.Y*scaleY-pixelB.Y));
-						if(distanceA<=distanceB)
+						if(distanceA<distanceB || (distanceA==distanceB && !(pixel2.X>pixel1.X && pixel2.Y<pixel1.Y))) // a tie takes the corner beside the line's pixels
 						{
 							SetEdge(pixel1,pixelA,true);
 							SetEdge(pixelA,pixel2,true);
