@@ -164,7 +164,7 @@ namespace Segmentation
             bitmap1.Save("C:\\Documents and Settings\\me\\Desktop\\edges1.tiff", System.Drawing.Imaging.ImageFormat.Tiff);
         }
 
-        private double ColorDistance(int indPixelValue1, int indPixelValue2)
+        internal double ColorDistance(int indPixelValue1, int indPixelValue2)
         {
             int r = this.pyramid.pixelValue[indPixelValue1] - this.pyramid.pixelValue[indPixelValue2];
             int g = this.pyramid.pixelValue[indPixelValue1 + 1] - this.pyramid.pixelValue[indPixelValue2 + 1];
@@ -175,7 +175,7 @@ namespace Segmentation
             return (r + g + b) / (3.0);
         }
 
-        private void BuildPixels(int level)
+        internal void BuildPixels(int level)
         {
             int currOffset = this.pyramid.pixelLevelOffset[level];
             int nextOffset = this.pyramid.pixelLevelOffset[level + 1];
@@ -209,7 +209,7 @@ namespace Segmentation
 
             for (int i = 0; i < 3 * currCount; i++)
             {
-                this.pyramid.pixelValue[3 * currOffset + i] /= 255;
+                this.pyramid.pixelValue[3 * currOffset + i] = (ushort)((this.pyramid.pixelValue[3 * currOffset + i] + 127) / 255);
             }
 
             for (int i = 0; i < currCount; i++)
