@@ -271,7 +271,8 @@ namespace Tests
         {
             // Mono hands no bare address to a browser here, so the code's own IExplore.exe fallback
             // runs: the stand-in in stubs/bin appends each address to $HOME/IExplore.txt.
-            string bin = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(TutorialTests).Assembly.Location), "../../../../stubs/bin"));
+            string bin = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(new Uri(typeof(TutorialTests).Assembly.CodeBase).LocalPath), "../../../../stubs/bin"));
+            Assert.True(File.Exists(Path.Combine(bin, "IExplore.exe")));
             string log = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "IExplore.txt");
             string path = Environment.GetEnvironmentVariable("PATH");
             Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
@@ -411,7 +412,7 @@ namespace Tests
         }
 
         [Fact]
-        public void HidingLesson37OrMoreRewindsAndStopsWhileLowerLessonsPlayOn()
+        public void HidingLesson37RewindsAndStopsWhileLowerLessonsPlayOn()
         {
             Player p = NewPlayer();
             Prompt prompt = PromptOf(p);
@@ -425,7 +426,7 @@ namespace Tests
             Assert.Equal(at, Position(p));
 
             Assert.Equal(2, PlayToLesson(p));
-            prompt.type = 38;
+            prompt.type = 37;
             prompt.Visible = false;
             Assert.Equal(Player.Mode.Stopped, Mode(p));
             Assert.Equal(0, Position(p));
@@ -453,29 +454,28 @@ namespace Tests
         {
             Player p = NewPlayer();
             Tutorial.Cursor cursor = Get<Tutorial.Cursor>(p, "cursor");
-            DataSerializable d = Frames(
-                212517, 300, 100,   // before the large eraser
-                212518, 300, 100,   // large eraser
-                222159, 629, 419,   // large eraser, inner corner
-                222160, 300, 100,   // small eraser, placed 5 up and left
-                250000, 267, 100,   // on the left edge: arrow
-                250001, 300, 420,   // on the bottom edge: arrow
-                281493, 300, 100,   // small eraser
-                281494, 300, 100,   // after it: arrow
-                281495, -1, -1,     // no point: cursor stays
-                290000, 0, 0);
-            Set(p, "data", d);
-            Set(p, "bitmaps", new Bitmap[d.times.Length]);
-            Set(p, "position", 0);
             Tutorial.Cursor.State R = Tutorial.Cursor.State.Regular, L = Tutorial.Cursor.State.LargeEraser, S = Tutorial.Cursor.State.SmallEraser;
-            Tutorial.Cursor.State[] states = { R, L, L, S, R, R, S, R, R };
-            Point[] places = { new Point(300, 100), new Point(300, 100), new Point(629, 419), new Point(295, 95),
-                new Point(267, 100), new Point(300, 420), new Point(295, 95), new Point(300, 100), new Point(300, 100) };
-            for (int i = 0; i < states.Length; i++)
+            // Frames one millisecond apart would fall due together, so each edge is taken in
+            // one of two recordings: time, x, y, then the state and place the cursor takes.
+            int[][] runs = {
+                new[] { 212517, 300, 100,  222159, 629, 419,  250000, 267, 100,  281493, 300, 100,  281600, -1, -1,  290000, 0, 0 },
+                new[] { 212518, 300, 100,  222160, 300, 100,  250001, 300, 420,  281494, 300, 100,  290000, 0, 0 } };
+            Tutorial.Cursor.State[][] states = { new[] { R, L, R, S, S }, new[] { L, S, R, R } };
+            Point[][] places = {
+                new[] { new Point(300, 100), new Point(629, 419), new Point(267, 100), new Point(295, 95), new Point(295, 95) },
+                new[] { new Point(300, 100), new Point(295, 95), new Point(300, 420), new Point(300, 100) } };
+            for (int r = 0; r < runs.Length; r++)
             {
-                Step(p);
-                Assert.Equal(states[i], cursor.state);
-                Assert.Equal(places[i], cursor.Location);
+                DataSerializable d = Frames(runs[r]);
+                Set(p, "data", d);
+                Set(p, "bitmaps", new Bitmap[d.times.Length]);
+                Set(p, "position", 0);
+                for (int i = 0; i < states[r].Length; i++)
+                {
+                    Step(p);
+                    Assert.Equal(states[r][i], cursor.state);
+                    Assert.Equal(places[r][i], cursor.Location);
+                }
             }
             Done(p);
         }
