@@ -301,7 +301,7 @@ namespace Photo_to_Cartoon
 			this.mitExamles = new System.Windows.Forms.MenuItem();
 			this.mitAbout = new System.Windows.Forms.MenuItem();
 			this.pdtPrint = new System.Drawing.Printing.PrintDocument();
-			this.ppdPrint = new System.Windows.Forms.PrintPreviewDialog();
+			this.ppdPrint = new PrintPreview.PrintPreviewDialog();
 			this.lblInstructions = new System.Windows.Forms.Label();
 			this.tutorialPromptTimer = new System.Windows.Forms.Timer(this.components);
 			((System.ComponentModel.ISupportInitialize)(this.trbDetails)).BeginInit();
@@ -1752,7 +1752,6 @@ namespace Photo_to_Cartoon
 			Graphics g = e.Graphics;
 			// The whole image is scaled into the computed rectangle at the page origin.
 			g.DrawImage(image, new Rectangle(0, 0, width, height), 0, 0, image.Width, image.Height, GraphicsUnit.Pixel);
-			g.Dispose();
 
 		}
 
