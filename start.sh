@@ -9,5 +9,5 @@ case "${1:-}" in
   Photo) dotnet build 004_PhototoCartoon/PhotoToCartoon.csproj -v q -nologo >/dev/null && exec mono 004_PhototoCartoon/bin/Debug/net48/PhotoToCartoon.exe ;;
   ColoringExample) dotnet build 003_Coloring/example/ColoringExample.csproj -v q -nologo >/dev/null && exec mono 003_Coloring/example/bin/Debug/net48/ColoringExample.exe bin/examples ;;
   BubblerExample) dotnet build 001_Bubbler/example/BubblerExample.csproj -v q -nologo >/dev/null && exec mono 001_Bubbler/example/bin/Debug/net48/BubblerExample.exe bin/examples ;;
-  *) echo "usage: ./start.sh Tutorial"; exit 2 ;;
+  *) echo "usage: ./start.sh Tutorial|Photo|ColoringExample|BubblerExample"; exit 2 ;;
 esac

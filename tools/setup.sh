@@ -3,7 +3,7 @@
 # missing, starts Xvfb when no display is set, and starts CUPS with the cups-pdf printer as default.
 sudo=""; [ "$(id -u)" = 0 ] || sudo="sudo"
 need=""
-for p in mono-devel libmono-system-windows-forms4.0-cil xvfb cups printer-driver-cups-pdf; do
+for p in mono-devel libmono-system-windows-forms4.0-cil xvfb x11-utils cups printer-driver-cups-pdf; do
   dpkg -s "$p" >/dev/null 2>&1 || need="$need $p"
 done
 if [ -n "$need" ]; then
