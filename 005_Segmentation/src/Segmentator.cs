@@ -652,7 +652,7 @@ namespace Segmentation
             int[] table = new int[pyramid.groups.Count];
             for (int i = 0; i < table.Length; i++)
             {
-                table[i] = Color.White.ToArgb();
+                table[i] = white;
                 if (colors && ((Group)pyramid.groups[i]).current)
                 {
                     table[i] = GroupColor(i).ToArgb();
