@@ -12,7 +12,7 @@ namespace Bubbler
 	public partial class Shape
 	{
 		public System.Drawing.Drawing2D.GraphicsPath path;	// the bubble outline, its bounds at the origin
-		public RectangleF textRectangle;	// where the text goes, inside the outline
+		public RectangleF textRectangle;	// where the text goes, within the outline's bounds
 
 		public enum Letter
 		{
