@@ -7,9 +7,9 @@ cd "$(dirname "$0")"
 dotnet build PhotoToCartoon.sln -v q -nologo || exit 1
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
 export HOME=$(mktemp -d)
-mono "$runner" tests/bin/Debug/net48/Tests.dll -parallel none -xml /tmp/xunit.xml "$@"
+mono "$runner" tests/bin/Debug/net48/Tests.dll -parallel none -xml "$HOME/xunit.xml" "$@"
 status=$?
-passed=$(grep -o 'passed="[0-9]*"' /tmp/xunit.xml | head -1 | tr -dc 0-9)
-failed=$(grep -o 'failed="[0-9]*"' /tmp/xunit.xml | head -1 | tr -dc 0-9)
+passed=$(grep -o 'passed="[0-9]*"' "$HOME/xunit.xml" | head -1 | tr -dc 0-9)
+failed=$(grep -o 'failed="[0-9]*"' "$HOME/xunit.xml" | head -1 | tr -dc 0-9)
 echo "${passed:-0} passed, ${failed:-0} failed"
 exit $status

@@ -18,7 +18,7 @@ namespace Sketcher
 			}
 			for(int i=0;i<kernel.Length;i++)
 			{
-				kernel[i]/=sum*255f;
+				kernel[i]/=sum;
 			}
 			// horizontal pass, then vertical pass; outside pixels repeat the border
 			float[] row=new float[width*height];
@@ -41,7 +41,7 @@ namespace Sketcher
 						}
 						v+=kernel[k+radius]*pixels[o+xx];
 					}
-					row[o+x]=v;
+					row[o+x]=v/255f;
 				}
 			}
 			smoothValue=new float[width*height];
@@ -61,7 +61,7 @@ namespace Sketcher
 						{
 							yy=height-1;
 						}
-						v+=kernel[k+radius]*255f*row[x+yy*width];
+						v+=kernel[k+radius]*row[x+yy*width];
 					}
 					smoothValue[x+y*width]=v;
 				}
