@@ -493,44 +493,52 @@ namespace Tests
 		{
 			Open();
 			Load(Picture(160, 120));
-			Get<TextBox>("tbxWidth").Text = "200";
+			// Larger than the A4 page (827 x 1169 hundredths of an inch), so the page fits it.
+			Get<TextBox>("tbxWidth").Text = "2000";
+			PrintDocument document = Get<PrintDocument>("pdtPrint");
+			// What the preview's Print button does, done first as Mono's preview leaves its own controller on
+			// the document: cups-pdf, the default printer, writes the one page as a PDF into the PDF folder
+			// of the user's home as the system knows it.
 			Process getent = Process.Start(new ProcessStartInfo("sh", "-c \"getent passwd $(id -u) | cut -d: -f6\"") { RedirectStandardOutput = true, UseShellExecute = false });
 			string pdfs = Path.Combine(getent.StandardOutput.ReadToEnd().Trim(), "PDF");
-			int count = Directory.Exists(pdfs) ? Directory.GetFiles(pdfs).Length : 0;
-			// The preview's Print button prints to the default printer, cups-pdf, which writes a PDF
-			// into the PDF folder of the user's home as the system knows it.
-			PrintPreviewDialog preview = Get<PrintPreviewDialog>("ppdPrint");
-			Assert.Equal("PDF", preview.Document.PrinterSettings.PrinterName);
-			int previews = 0;
-			Func<Form, bool> print = f =>
+			ArrayList before = new ArrayList(Directory.Exists(pdfs) ? Directory.GetFiles(pdfs) : new string[0]);
+			document.Print();
+			string pdf = null;
+			Pump(() =>
 			{
-				if (f != preview)
+				foreach (string file in Directory.Exists(pdfs) ? Directory.GetFiles(pdfs) : new string[0])
+					if (!before.Contains(file) && File.ReadAllText(file).Contains("%%EOF"))
+						pdf = file;
+				return pdf != null;
+			}, 60000);
+			Assert.Contains("/Count 1", File.ReadAllText(pdf));
+			PrintPreviewDialog preview = Get<PrintPreviewDialog>("ppdPrint");
+			ArrayList pages = new ArrayList();
+			Func<Form, bool> look = f =>
+			{
+				if (f != preview || preview.Document != document)
 					return false;
-				foreach (Control c in f.Controls)
-					if (c is ToolBar)
-						typeof(ToolBar).GetMethod("OnButtonClick", Any).Invoke(c, new object[] { new ToolBarButtonClickEventArgs(((ToolBar)c).Buttons[0]) });
-				previews++;
+				PrintPreviewControl control = preview.PrintPreviewControl;
+				control.Refresh();
+				PreviewPageInfo[] infos = (PreviewPageInfo[])Field(control, typeof(PrintPreviewControl), "page_infos");
+				if (infos.Length == 1)
+					pages.Add(new Bitmap(infos[0].Image));
 				f.Close();
 				return true;
 			};
-			Answer(print);
+			Answer(look);
 			Call("btnPrint_Click");
-			Answer(print);
+			Answer(look);
 			Call("mitPrint_Click");
-			Assert.Equal(2, previews);
-			Pump(() => Directory.Exists(pdfs) && Directory.GetFiles(pdfs).Length >= count + 2, 60000);
-			// The page: the image at its output size from the corner.
-			PrintDocument document = Get<PrintDocument>("pdtPrint");
-			PreviewPrintController controller = new PreviewPrintController();
-			document.PrintController = controller;
-			document.Print();
-			Bitmap page = new Bitmap(controller.GetPreviewPageInfo()[0].Image);
-			Rectangle drawn = Rectangle.Empty;
-			for (int y = 0; y < page.Height; y++)
-				for (int x = 0; x < page.Width; x++)
-					if (page.GetPixel(x, y).ToArgb() != Color.White.ToArgb())
-						drawn = drawn.IsEmpty ? new Rectangle(x, y, 1, 1) : Rectangle.Union(drawn, new Rectangle(x, y, 1, 1));
-			Assert.Equal(new Rectangle(0, 0, 200, 150), drawn);
+			Assert.Equal(2, pages.Count);
+			// The one page drawn for the preview: the image fitted to the paper's width, from the corner.
+			Bitmap drawn = (Bitmap)pages[1];
+			Rectangle bounds = Rectangle.Empty;
+			for (int y = 0; y < drawn.Height; y++)
+				for (int x = 0; x < drawn.Width; x++)
+					if (drawn.GetPixel(x, y).ToArgb() != Color.White.ToArgb())
+						bounds = bounds.IsEmpty ? new Rectangle(x, y, 1, 1) : Rectangle.Union(bounds, new Rectangle(x, y, 1, 1));
+			Assert.Equal(new Rectangle(0, 0, 827, 620), bounds);
 		}
 
 		[Fact]

@@ -301,7 +301,7 @@ namespace Photo_to_Cartoon
 			this.mitExamles = new System.Windows.Forms.MenuItem();
 			this.mitAbout = new System.Windows.Forms.MenuItem();
 			this.pdtPrint = new System.Drawing.Printing.PrintDocument();
-			this.ppdPrint = new PrintPreview.PrintPreviewDialog();
+			this.ppdPrint = new System.Windows.Forms.PrintPreviewDialog();
 			this.lblInstructions = new System.Windows.Forms.Label();
 			this.tutorialPromptTimer = new System.Windows.Forms.Timer(this.components);
 			((System.ComponentModel.ISupportInitialize)(this.trbDetails)).BeginInit();
