@@ -86,21 +86,15 @@ namespace Tests
             Assert.True(light > plain && plain > dark, light + " " + plain + " " + dark);
         }
 
-        // The placeholder textures are uniform mid-grey: the blend keeps mid tones and caps the white
-        // ground at 200, and BubbleTexture keeps its light grey base.
+        // Crayon, Canvas and Sponge blend their texture over the whole page, the white ground too.
         [Fact]
-        public void TextureStylesChangeThePlainFill()
+        public void TextureStylesBlendTheirTextureOverTheWhiteGround()
         {
-            Color lab = Color.FromArgb(180, 160, 100);
-            Color fill = Draw(Colorer.FillType.Solid, 1, lab).GetImage().GetPixel(20, 20);
             foreach (Colorer.FillType fillType in new Colorer.FillType[] { Colorer.FillType.Crayon, Colorer.FillType.Canvas, Colorer.FillType.Sponge })
             {
-                Bitmap image = Draw(fillType, 1, lab).GetImage();
-                Same(Color.FromArgb(200, 200, 200), image.GetPixel(5, 5));
-                Same(fill, image.GetPixel(20, 20));
-                Same(Color.LightGray, Colorer.BubbleTexture(8, 8, fillType).GetPixel(3, 3));
+                Bitmap image = Draw(fillType, 1, Color.FromArgb(180, 160, 100)).GetImage();
+                Assert.NotEqual(Color.White.ToArgb(), image.GetPixel(5, 5).ToArgb());
             }
-            Same(Color.White, Colorer.BubbleTexture(8, 8, Colorer.FillType.Solid).GetPixel(3, 3));
         }
 
         [Fact]

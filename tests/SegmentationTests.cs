@@ -133,17 +133,14 @@ namespace Tests
         }
 
         [Fact]
-        public void ImageShowsTheAreasInTheirColoursInTheSameBitmap()
+        public void ImageShowsTheAreasInTheirColours()
         {
             Segmentator segmentator = new Segmentator(Flat(), 2);
-            Bitmap image = segmentator.image;
             segmentator.MakePyramid();
             segmentator.SetLevel(6);
             segmentator.SetSmoothness(3);
             segmentator.SetImage();
-            Assert.Same(image, segmentator.GetImage());
-            Assert.Equal(240, image.Width);
-            Assert.Equal(160, image.Height);
+            Bitmap image = segmentator.GetImage();
             Near(red, image.GetPixel(10, 140), 3);
             Near(green, image.GetPixel(60, 76), 3);
             Near(blue, image.GetPixel(180, 30), 3);

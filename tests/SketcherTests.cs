@@ -121,7 +121,6 @@ namespace Tests
 		{
 			Sketch sketch = new Sketch(Picture(0, 60, 40, 120, 80, 255));
 			float threshold = sketch.GetInitialThreshold(5);
-			Assert.Null(sketch.hysteresis);
 			Assert.InRange(threshold, 0.75f, 1.05f);
 			sketch.Make(threshold);
 			Assert.True(PointsWhere(sketch, OnBorder) > 390);

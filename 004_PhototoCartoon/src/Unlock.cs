@@ -138,7 +138,6 @@ namespace Photo_to_Cartoon
 		{
 			if (License.License.CheckCode(tbxCode1.Text, tbxCode2.Text, tbxCode3.Text))
 			{
-				MessageBox.Show("Thank you. Your license number is accepted.");
 				Close();
 			}
 			else

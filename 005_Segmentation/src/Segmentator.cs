@@ -116,7 +116,7 @@ namespace Segmentation
         // the areas become the nodes of the level the slider selects (3 More Details .. 7 Fewer Details)
         public void SetLevel(int details)
         {
-            int level = levels[Math.Max(3, Math.Min(7, details))];
+            int level = levels[details];
             ArrayList removed = CurrentGroups();
             for (int i = 0; i < removed.Count; i++)
             {
@@ -140,7 +140,7 @@ namespace Segmentation
         // 0 (Less Smooth) .. 10 (More Smooth): how smooth the boundaries between areas are drawn
         public void SetSmoothness(int smoothness)
         {
-            this.smoothness = Math.Max(0, Math.Min(10, smoothness));
+            this.smoothness = smoothness;
             Smooth();
         }
 
@@ -461,10 +461,6 @@ namespace Segmentation
         // the group drawn at the image point
         private int GroupAt(int x, int y)
         {
-            if (pyramid == null)
-            {
-                return -1;
-            }
             if (labelsChanged)
             {
                 Smooth();
