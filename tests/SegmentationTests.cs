@@ -413,7 +413,9 @@ namespace Tests
             pyramid.pixelLevelOffset[2] = 7;
             pyramid.edgeLevelOffset[1] = 3;
 
-            Assert.True(new Relinker(new Builder(pyramid)).Relink(0));
+            // a Linker that has linked nothing: its threshold lets through the edges of similarity 0
+            Builder builder = new Builder(pyramid);
+            Assert.True(new Relinker(builder, new Linker(builder)).Relink(0));
             // pixel 1 joins X, whose colour is its own; pixel 2 is closer to Y, but A would be left childless
             Assert.Equal(new int[] { 4, 4, 5, 6 }, new int[] { pyramid.pixelParent[0], pyramid.pixelParent[1], pyramid.pixelParent[2], pyramid.pixelParent[3] });
             Assert.Equal(new int[] { 2, 1, 1 }, new int[] { pyramid.pixelArea[4], pyramid.pixelArea[5], pyramid.pixelArea[6] });
@@ -423,6 +425,31 @@ namespace Tests
             Assert.Equal(-1, pyramid.pixelSib[2]);
             Assert.Equal(1, pyramid.pixelChild[4]);
             Assert.Equal(0, pyramid.pixelSib[1]);
+
+            // the gradient's halves, of near colour, parted by the outline between rows 44 and 45 (its sketch
+            // drawn ten times as wide, so that the outline, scaled to the picture, runs from border to border):
+            // at no level does a node hold pixels of both halves
+            Bitmap drawing = new Bitmap(1200, 90);
+            Graphics g = Graphics.FromImage(drawing);
+            g.Clear(Color.White);
+            g.FillRectangle(Brushes.Black, 0, 0, 1200, 45);
+            g.Dispose();
+            Sketch sketch = new Sketch(drawing);
+            sketch.Make(0.5f);
+            pyramid = new Pyramid(Gradient(), sketch, 4);
+            int top = new Builder(pyramid).Build();
+            int[] node = new int[120 * 90];
+            for (int i = 0; i < node.Length; i++) { node[i] = i; }
+            for (int level = 1; level <= top; level++)
+            {
+                int[] halves = new int[pyramid.pixelLength];
+                for (int i = 0; i < node.Length; i++)
+                {
+                    node[i] = pyramid.pixelParent[node[i]];
+                    halves[node[i]] |= (i < 45 * 120) ? 1 : 2;
+                }
+                Assert.True(Array.IndexOf(halves, 3) == -1, "level " + level);
+            }
         }
     }
 }

@@ -34,7 +34,7 @@ namespace Segmentation
             Initiate();
             MapEdges(0);
             Linker linker = new Linker(this);
-            Relinker relinker = new Relinker(this);
+            Relinker relinker = new Relinker(this, linker);
             level = 1;
             int numNodes = pyramid.pixelLevelOffset[level] - pyramid.pixelLevelOffset[level - 1];
 
@@ -604,7 +604,7 @@ namespace Segmentation
         int[] neighbours;
         int[] accepted;
         int maxNeighbours = 100;
-        double threshold;
+        internal double threshold;
         int level;
         int pixelOffset;
         int pixelOffsetNext;
@@ -741,7 +741,7 @@ namespace Segmentation
             return 0;
         }
 
-        private double Similarity(int indEdgePair)
+        internal double Similarity(int indEdgePair)
         {
             double weight = 0.50;
             double edgeDistance = 0;

@@ -7,18 +7,21 @@ namespace Segmentation
         int[] childCount;
         Pyramid pyramid;
         Builder builder;
+        Linker linker;
 
-        public Relinker(Builder builder)
+        public Relinker(Builder builder, Linker linker)
         {
             this.builder = builder;
+            this.linker = linker;
             pyramid = builder.pyramid;
         }
 
-        public void Dispose() { childCount = null; pyramid = null; builder = null; }
+        public void Dispose() { childCount = null; pyramid = null; builder = null; linker = null; }
 
         // Lets each node of the level move to the parent of a neighbouring node whose colour is closer
-        // to its own than its present parent's, never leaving a parent without children; then brings
-        // the parents' area, colour and child lists up to date for BuildEdges.
+        // to its own than its present parent's, where the Linker would link the two (the similarity of
+        // their edge, edge value and colour, within its threshold for the level), never leaving a parent
+        // without children; then brings the parents' area, colour and child lists up to date for BuildEdges.
         public bool Relink(int level)
         {
             int offset = pyramid.pixelLevelOffset[level];
@@ -52,12 +55,12 @@ namespace Segmentation
                 int edge = 2 * pyramid.edgeMap[i];
                 while ((edge < 2 * edgeOffsetNext) && (pyramid.edgePair[edge] == i))
                 {
-                    Closer(i, pyramid.edgePair[edge + 1], ref best, ref bestDistance);
+                    Closer(i, edge, pyramid.edgePair[edge + 1], ref best, ref bestDistance);
                     edge += 2;
                 }
                 for (int revEdge = pyramid.edgeReverseMap[i]; revEdge < pyramid.edgeReverseMap[i + 1]; revEdge++)
                 {
-                    Closer(i, pyramid.edgePair[2 * pyramid.edgeReverse[revEdge]], ref best, ref bestDistance);
+                    Closer(i, 2 * pyramid.edgeReverse[revEdge], pyramid.edgePair[2 * pyramid.edgeReverse[revEdge]], ref best, ref bestDistance);
                 }
 
                 if (best != parent)
@@ -72,10 +75,10 @@ namespace Segmentation
             return true;
         }
 
-        private void Closer(int node, int neighbour, ref int best, ref double bestDistance)
+        private void Closer(int node, int edge, int neighbour, ref int best, ref double bestDistance)
         {
             int parent = pyramid.pixelParent[neighbour];
-            if (parent != best)
+            if ((parent != best) && (linker.Similarity(edge) <= linker.threshold))
             {
                 double distance = builder.ColorDistance(3 * node, 3 * parent);
                 if (distance < bestDistance)
