@@ -37,8 +37,7 @@ namespace Tests
 			Software().DeleteSubKeyTree(photo.CompanyName + "\\" + photo.ProductName, false);
 		}
 
-		// Every window is disposed here (the player only hides on Close): WinForms finalizers that
-		// run while the test domain unloads crash Mono's X11 driver.
+		// Every window is disposed here, so that no window a test leaves open is found by the next test.
 		public void Dispose()
 		{
 			foreach (Form f in new ArrayList(Application.OpenForms))

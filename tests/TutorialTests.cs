@@ -43,7 +43,6 @@ namespace Tests
         static void Done(Player p)
         {
             p.Hide();
-            p.Dispose();
         }
 
         /// <summary>
@@ -262,7 +261,6 @@ namespace Tests
             p.Close();
             Assert.False(p.IsDisposed);
             Assert.False(p.Visible);
-            p.Dispose();
         }
 
         // Job 25

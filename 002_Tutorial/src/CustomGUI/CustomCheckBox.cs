@@ -19,6 +19,9 @@ namespace CustomGUI
             : base(new HostedCheckBox())
         {
             ((HostedCheckBox)this.Control).host = this;
+            // Mono's host disposes the box from its finalizer as well, which throws when the box's
+            // double buffer was finalized first (as at exit, when the player was only hidden).
+            GC.SuppressFinalize(this);
         }
 
         /// <summary>
