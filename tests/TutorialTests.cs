@@ -42,7 +42,6 @@ namespace Tests
         static void Done(Player p)
         {
             p.Hide();
-            p.Dispose();
         }
 
         /// <summary>
@@ -281,7 +280,6 @@ namespace Tests
             p.Close();
             Assert.False(p.IsDisposed);
             Assert.False(p.Visible);
-            p.Dispose();
         }
 
         // Job 25
