@@ -39,11 +39,6 @@ namespace Tests
             return p;
         }
 
-        static void Done(Player p)
-        {
-            p.Hide();
-        }
-
         /// <summary>
         /// Lets the next frame fall due and runs one turn of the player's timer.
         /// </summary>
@@ -117,7 +112,7 @@ namespace Tests
             Call(p, "coverTimer_Tick", null, EventArgs.Empty);
             Assert.Same(Get<Bitmap>(p, "cover1"), screen.BackgroundImage);
             Assert.False(Button(p, "btnPause").Enabled);
-            Done(p);
+            p.Hide();
         }
 
         // Job 21
@@ -157,7 +152,7 @@ namespace Tests
             Assert.Equal(first, ScreenPixel(p));
             Assert.True(Button(p, "btnPlay").Enabled);
             Assert.False(Get<System.Windows.Forms.Timer>(p, "timer").Enabled);
-            Done(p);
+            p.Hide();
         }
 
         // Job 22
@@ -207,7 +202,7 @@ namespace Tests
             Assert.Equal(0, Position(p));
             Assert.Equal(bar.Minimum, bar.Value);
             Assert.Equal(PatchPixel(p, 0), ScreenPixel(p));
-            Done(p);
+            p.Hide();
         }
 
         // Job 23
@@ -245,7 +240,7 @@ namespace Tests
             volume.Value = 40;
             Call(p, "trbVolume_MouseUp", volume, null);
             Assert.Equal(40, wmp.settings.volume);
-            Done(p);
+            p.Hide();
         }
 
         // Job 24
@@ -399,7 +394,7 @@ namespace Tests
             Step(p);
             Assert.True(Position(p) < bar.Minimum);
             Assert.Equal(bar.Minimum, bar.Value);
-            Done(p);
+            p.Hide();
         }
 
         [Fact]
@@ -430,7 +425,7 @@ namespace Tests
                     Assert.Equal(places[r][i], cursor.Location);
                 }
             }
-            Done(p);
+            p.Hide();
         }
     }
 }
