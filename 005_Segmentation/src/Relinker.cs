@@ -60,7 +60,8 @@ namespace Segmentation
                 }
                 for (int revEdge = pyramid.edgeReverseMap[i]; revEdge < pyramid.edgeReverseMap[i + 1]; revEdge++)
                 {
-                    Closer(i, 2 * pyramid.edgeReverse[revEdge], pyramid.edgePair[2 * pyramid.edgeReverse[revEdge]], ref best, ref bestDistance);
+                    edge = 2 * pyramid.edgeReverse[revEdge];
+                    Closer(i, edge, pyramid.edgePair[edge], ref best, ref bestDistance);
                 }
 
                 if (best != parent)
