@@ -308,6 +308,16 @@ namespace Tests
 			Assert.Equal(Split, State());
 			Assert.Equal(80, Get<Bitmap>("photo").Width);
 			Assert.Equal(2, Trials());
+			// A file that is no picture is refused with a message, and no trial is counted.
+			string text = Path.Combine(dir, "notes.pic");
+			File.WriteAllText(text, "no picture");
+			ArrayList said = new ArrayList();
+			Answer(ChooseFile(Get<OpenFileDialog>("ofdLoadImage"), text));
+			Answer(CloseMessage(said));
+			Call("btnLoadPhoto_Click");
+			Assert.Equal(new object[] { English.NOT_IMAGE_FILE }, said.ToArray());
+			Assert.Equal(Split, State());
+			Assert.Equal(2, Trials());
 		}
 
 		[Fact]
@@ -352,6 +362,13 @@ namespace Tests
 			Assert.Equal(6, Get<TrackBar>("trbDetails").Value);
 			Call("btnRedo_Click");
 			Assert.Equal(3, Get<TrackBar>("trbDetails").Value);
+			// While the next change runs, undo and redo stay off.
+			Get<TrackBar>("trbDetails").Value = 5;
+			Call("trbDetails_Scroll");
+			Assert.False(Get<Button>("btnUndo").Enabled);
+			Assert.False(Get<MenuItem>("mitUndo").Enabled);
+			Pump(() => State() != Processing);
+			Assert.True(Get<Button>("btnUndo").Enabled);
 		}
 
 		[Fact]
@@ -459,6 +476,8 @@ namespace Tests
 			Assert.Equal("120", width.Text);
 			height.Text = "";
 			Assert.Equal("90", height.Text);
+			width.Text = "99999999999";
+			Assert.Equal("120", width.Text);
 			Assert.Equal(120, Get<int>("saveWidth"));
 			Assert.Equal(90, Get<int>("saveHeight"));
 		}
@@ -517,11 +536,14 @@ namespace Tests
 				PrintPreviewControl control = preview.PrintPreviewControl;
 				control.Refresh();
 				PreviewPageInfo[] infos = (PreviewPageInfo[])Field(control, typeof(PrintPreviewControl), "page_infos");
-				if (infos.Length == 1)
+				// The first merge area's border is not printed.
+				if (infos.Length == 1 && Array.IndexOf(Pixels(Get<Bitmap>("image")), Color.Blue.ToArgb()) < 0)
 					pages.Add(new Bitmap(infos[0].Image));
 				f.Close();
 				return true;
 			};
+			Get<RadioButton>("rdbMerge").Checked = true;
+			ClickImage(0.55, 0.4);
 			Answer(look);
 			Call("btnPrint_Click");
 			Answer(look);
@@ -614,6 +636,15 @@ namespace Tests
 			Call("mitExit_Click");
 			Application.DoEvents();
 			Assert.True(photo.IsDisposed);
+		}
+
+		[Fact]
+		public void AJobEndsQuietlyWhenTheWindowWasClosedMeanwhile()
+		{
+			Open();
+			Load(Picture(160, 120));
+			photo.Dispose();
+			typeof(Photo).GetMethod("Process", Any).Invoke(photo, null);
 		}
 
 		[Fact]

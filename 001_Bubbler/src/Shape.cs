@@ -1611,7 +1611,7 @@ namespace Bubbler
 			//Generate mirror shapes for shapes that are asymmetric in YAxis
 			switch (letter) 
 			{
-				case Shape.Letter.C: case Shape.Letter.U: case Shape.Letter.E:case Shape.Letter.V: case Shape.Letter.L:case Shape.Letter.W:case Shape.Letter.n:case Shape.Letter.x:case Shape.Letter.Q:case Shape.Letter.Y:case Shape.Letter.R: case Shape.Letter.Z:
+				case Shape.Letter.C: case Shape.Letter.U: case Shape.Letter.E:case Shape.Letter.V: case Shape.Letter.L:case Shape.Letter.W:case Shape.Letter.N:case Shape.Letter.X:case Shape.Letter.Q:case Shape.Letter.Y:case Shape.Letter.R: case Shape.Letter.Z:
 					m= new System.Drawing.Drawing2D.Matrix(-1,0,0,1,this.path.GetBounds().Width,0);
 					this.path.Transform(m);
 					m.Dispose();

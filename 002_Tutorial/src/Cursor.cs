@@ -54,6 +54,11 @@ namespace Tutorial
 		}
 		public void SetShape()
 		{
+			// The path of the earlier state is let go before the new one is built.
+			if (cursorPath != null)
+			{
+				cursorPath.Dispose();
+			}
 			switch (state)
 			{
 				case State.Regular:
@@ -145,6 +150,9 @@ namespace Tutorial
 				{
 					components.Dispose();
 				}
+				pen.Dispose();
+				brush.Dispose();
+				cursorPath.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -174,7 +182,6 @@ namespace Tutorial
 			Graphics g = pe.Graphics;
 			g.FillPath(brush, cursorPath);
 			g.DrawPath(pen, cursorPath);
-			g.Dispose();
 			this.Region = new Region(cursorPath);
 		}
 	}

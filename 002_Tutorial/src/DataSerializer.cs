@@ -26,10 +26,16 @@ namespace Tutorial
 			// FileMode.Create overwrites an existing file, and one Serialize call writes the whole
 			// DataSerializable graph.
 			Stream f = File.Open(fileName, FileMode.Create);
-			BinaryFormatter b = new BinaryFormatter();
-			b.Serialize(f, data);
-			f.Close();
-			f.Dispose();
+			try
+			{
+				BinaryFormatter b = new BinaryFormatter();
+				b.Serialize(f, data);
+			}
+			finally
+			{
+				f.Close();
+				f.Dispose();
+			}
 		}
 
 		/// <summary>
@@ -40,15 +46,20 @@ namespace Tutorial
 		{
 			FileInfo fileInfo = new FileInfo(fileName);
 			Stream f = File.Open(fileName, FileMode.Open, FileAccess.Read);
-			BinaryFormatter b = new BinaryFormatter();
+			try
+			{
+				BinaryFormatter b = new BinaryFormatter();
 			
-			// Required since we altered the namespace from this class' original location.
-			b.Binder = new typeconvertor();
+				// Required since we altered the namespace from this class' original location.
+				b.Binder = new typeconvertor();
 			
-			DataSerializable data = (DataSerializable) b.Deserialize(f);
-			f.Close();
-			f.Dispose();
-			return data;
+				return (DataSerializable) b.Deserialize(f);
+			}
+			finally
+			{
+				f.Close();
+				f.Dispose();
+			}
 		}
 
 		/// <summary>

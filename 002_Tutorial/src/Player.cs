@@ -343,8 +343,9 @@ namespace Tutorial
             double currTime = (DateTime.Now - this.startTime).TotalMilliseconds;
 
             // Every frame whose recorded time is below elapsed milliseconds times playbackSpeed is
-            // handled in the same tick, so a late tick catches up in one burst.
-            while (this.position < data.times.Length && data.times[this.position] < this.playbackSpeed * currTime)
+            // handled in the same tick, so a late tick catches up in one burst, up to a frame
+            // whose prompt makes the player wait.
+            while (this.position < data.times.Length && data.times[this.position] < this.playbackSpeed * currTime && this.mode != Mode.Waiting)
             {
                 // An X of -1 marks a frame without a pointer position, so the cursor stays where
                 // it was.

@@ -27,8 +27,8 @@ namespace Tutorial
 		/// </summary>
 		private static bool sound = true;
 		/// <summary>
-		/// Holds the last volume given to SetSound; the player's own volume is only set inside
-		/// SetSound.
+		/// Holds the last volume given to SetSound; each new player starts at it, and SetSound
+		/// changes it.
 		/// </summary>
 		private static int volume = 100;
 		/// <summary>
@@ -69,9 +69,10 @@ namespace Tutorial
 			{
 				//Create instance of Windows Media Player
 				wplayer = new WMPLib.WindowsMediaPlayerClass();
-				// Set once before any track is loaded; all later use only changes URL and calls
-				// play or stop.
+				// Set once before any track is loaded, with the shared volume; all later use only
+				// changes URL and calls play or stop.
 				wplayer.windowlessVideo = true;
+				wplayer.settings.volume = volume;
 			}
 			catch
 			{
@@ -136,6 +137,19 @@ namespace Tutorial
 				if(components != null)
 				{
 					components.Dispose();
+				}
+				// Narration stops with the prompt, and the player lets its media go.
+				if (wplayer != null)
+				{
+					try
+					{
+						wplayer.controls.stop();
+						wplayer.close();
+					}
+					catch
+					{
+						//Fail gracefully
+					}
 				}
 			}
 			base.Dispose( disposing );

@@ -187,7 +187,7 @@ namespace Photo_to_Cartoon
             // sfdSave
             // 
             this.sfdSave.DefaultExt = "svg";
-            this.sfdSave.Filter = "SVG files|*.svg|AVI files|*avi|GIF files|*.gif";
+            this.sfdSave.Filter = "SVG files|*.svg|AVI files|*.avi|GIF files|*.gif";
             // 
             // tspBack
             // 
@@ -930,13 +930,14 @@ namespace Photo_to_Cartoon
             // The extension is matched case-insensitively, so FILE.GIF counts as .gif. SVG is
             // written at once. AVI and GIF switch to a recording state and reload the current temp
             // SVG, and recording actually starts in DocumentCompleted when that load completes.
-            // Any other extension throws ArgumentOutOfRangeException.
+            // Any other extension is written as SVG, the dialog's default format.
             if (DialogResult.OK == sfdSave.ShowDialog())
             {
                 String extension = Path.GetExtension(sfdSave.FileName);
                 switch (extension.ToLower())
                 {
                     case ".svg":
+                    default:
                         animator.WriteSvg(sfdSave.FileName);
                         break;
                     case ".avi":
@@ -949,8 +950,6 @@ namespace Photo_to_Cartoon
                         recordingFileName = sfdSave.FileName;
                         wbrBrowser.Navigate(fileName);
                         break;
-                    default:
-                        throw new ArgumentOutOfRangeException(extension);
                 }
             }
         }
@@ -1190,6 +1189,7 @@ namespace Photo_to_Cartoon
         private void trbTextDuration_MouseUp(object sender, MouseEventArgs e)
         {
             SetState(State.Processing);
+            animator.SetText(GetTextFromLines());
             animator.SetTextDuration(trbTextDuration.Value);
             fileName = Path.GetTempPath() + Guid.NewGuid().ToString() + ".svg";
             animator.WriteSvg(fileName);
@@ -1203,6 +1203,7 @@ namespace Photo_to_Cartoon
         private void trbOutlinesDuration_MouseUp(object sender, MouseEventArgs e)
         {
             SetState(State.Processing);
+            animator.SetText(GetTextFromLines());
             animator.SetOutlinesDuration(trbOutlinesDuration.Value);
             fileName = Path.GetTempPath() + Guid.NewGuid().ToString() + ".svg";
             animator.WriteSvg(fileName);
@@ -1216,6 +1217,7 @@ namespace Photo_to_Cartoon
         private void trbColorsDuration_MouseUp(object sender, MouseEventArgs e)
         {
             SetState(State.Processing);
+            animator.SetText(GetTextFromLines());
             animator.SetColorsDuration(trbColorsDuration.Value);
             fileName = Path.GetTempPath() + Guid.NewGuid().ToString() + ".svg";
             animator.WriteSvg(fileName);
@@ -1236,6 +1238,7 @@ namespace Photo_to_Cartoon
                 || animator.GetTextColor().B != clrdTextColor.Color.B)
             {
                 SetState(State.Processing);
+                animator.SetText(GetTextFromLines());
                 animator.SetTextColor(lblTextColor.BackColor);
                 fileName = Path.GetTempPath() + Guid.NewGuid().ToString() + ".svg";
                 animator.WriteSvg(fileName);
@@ -1307,6 +1310,7 @@ namespace Photo_to_Cartoon
                 gifWriter = new GifEncoder();
                 int height = animator.GetHeight();
                 int width = animator.GetWidth();
+                if (recordingFrame != null) recordingFrame.Dispose();
                 recordingFrame = new Bitmap(width, height);
                 UInt32 frameRate = 12;
                 gifWriter.Start(recordingFileName);

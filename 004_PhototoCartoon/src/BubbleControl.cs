@@ -144,18 +144,18 @@ namespace Photo_to_Cartoon
             if (isResizing)
             {
                 // Shrinking is allowed only while the control is larger than MinimumSize (50 by
-                // 30). Growing is allowed while the resize handle stays inside the parent.
+                // 30), and stops at that size. Growing is allowed while the resize handle stays inside the parent.
                 // Example: on a 600 pixel high parent, a 30 pixel downward drag adds 0.05 to
                 // bubble.height.
                 if (this.Width > this.MinimumSize.Width || e.X - resizerX > 0)
                     //  check control will be on the panel after resizing
                     if (e.X - resizerX + pbxResize.Right + this.Left < this.Parent.Width)
-                        bubble.width += (e.X - resizerX) / (float)this.Parent.Width;
+                        bubble.width = Math.Max(bubble.width + (e.X - resizerX) / (float)this.Parent.Width, this.MinimumSize.Width / (float)this.Parent.Width);
 
                 if (this.Height > this.MinimumSize.Height || e.Y - resizerY > 0)
                     //  check control will be on the panel after resizing
                     if (e.Y - resizerY + pbxResize.Bottom + this.Top < this.Parent.Height)
-                        bubble.height += (e.Y - resizerY) / (float)this.Parent.Height;
+                        bubble.height = Math.Max(bubble.height + (e.Y - resizerY) / (float)this.Parent.Height, this.MinimumSize.Height / (float)this.Parent.Height);
 
                 SetRegion();
 

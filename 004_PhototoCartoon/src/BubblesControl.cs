@@ -443,6 +443,7 @@ namespace Photo_to_Cartoon
             {
                 tbxText.Font = dlgFont.Font;
             }
+            dlgFont.Dispose();
         }
 
 

@@ -80,6 +80,7 @@ namespace Photo_to_Cartoon {
 				hr = smartTeeFilter.FindPin("Preview", out pinPreviewOut);
 				Utils.ThrowException(hr);
 				//Capture connection
+				Marshal.ReleaseComObject(pinOut);
 				hr = smartTeeFilter.FindPin("Capture", out pinOut);
 				Utils.ThrowException(hr);
 				
@@ -115,7 +116,8 @@ namespace Photo_to_Cartoon {
 				hr = mediaControl.Run();
 				Utils.ThrowException(hr);
 				return true;
-			} catch (Exception) {
+			} catch (Exception ex) {
+				MessageBox.Show(ex.Message);
 				image = null;
 				return false;
 			}
@@ -276,10 +278,12 @@ namespace Photo_to_Cartoon {
 		}
 		
 		int ISampleGrabberCB.BufferCB(double SampleTime, IntPtr pBuffer, int BufferLen) {
-			if (wantImage) {
-				wantImage = false;
-				CopyMemory(buffer, pBuffer, BufferLen);
-				imageReady.Set();
+			lock (imageReady) {
+				if (wantImage) {
+					wantImage = false;
+					CopyMemory(buffer, pBuffer, Math.Min(BufferLen, Math.Abs(videoStride) * videoHeight));
+					imageReady.Set();
+				}
 			}
 			return 0;
 		}
@@ -312,16 +316,20 @@ namespace Photo_to_Cartoon {
 				wantImage = true;
 				if (!imageReady.WaitOne(10000, false)) throw new Exception("Timeout waiting to get image");
 				if (image != null) image.Dispose();
-				image = new Bitmap(videoWidth, videoHeight, videoStride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, buffer);
+				Bitmap frame = new Bitmap(videoWidth, videoHeight, videoStride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, buffer);
+				image = new Bitmap(frame);
+				frame.Dispose();
 				image.RotateFlip(RotateFlipType.Rotate180FlipX);
 				pbxImage.Image = image;
 				Marshal.FreeCoTaskMem(buffer);
 				buffer = IntPtr.Zero;
 				SetMode(Mode.Captured);
 			} catch {
-				wantImage = false;
-				Marshal.FreeCoTaskMem(buffer);
-				buffer = IntPtr.Zero;
+				lock (imageReady) {
+					wantImage = false;
+					Marshal.FreeCoTaskMem(buffer);
+					buffer = IntPtr.Zero;
+				}
 				throw;
 			}
 		}

@@ -142,9 +142,9 @@ namespace Photo_to_Cartoon
         }
         public void ImageMouseUp(object sender, MouseEventArgs e)
         {
-            // Ignores releases while the panel is hidden and releases at or past the picture box's
-            // right or bottom edge, for example after dragging out of it.
-            if (!Visible || e.X >= ctrImage.pbxImage.Width || e.Y >= ctrImage.pbxImage.Height) return;
+            // Ignores releases while the panel is hidden and releases outside the picture box, for
+            // example after dragging out of it.
+            if (!Visible || e.X < 0 || e.Y < 0 || e.X >= ctrImage.pbxImage.Width || e.Y >= ctrImage.pbxImage.Height) return;
 
             if (state == State.Split)
             {

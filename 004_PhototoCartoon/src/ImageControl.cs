@@ -102,6 +102,12 @@ namespace Photo_to_Cartoon
 		public void SetSegmentator(Segmentator segmentator) {
 			// A null argument is ignored, and the previous segmentator and bubbles stay.
 			if(segmentator!=null) {
+				// The previous segmentator's events no longer reach this control.
+				if(this.segmentator!=null) {
+					this.segmentator.SketchDone -= new Segmentator.SketchDoneHandler(this.SketchDone);
+					this.segmentator.ImageDone -= new Segmentator.ImageDoneHandler(this.ImageDone);
+					this.segmentator.ZoomDone -= new Segmentator.ZoomDoneHandler(this.ZoomDone);
+				}
 				this.segmentator=segmentator;
         this.segmentator.SketchDone += new Segmentator.SketchDoneHandler(this.SketchDone);
         this.segmentator.ImageDone += new Segmentator.ImageDoneHandler(this.ImageDone);

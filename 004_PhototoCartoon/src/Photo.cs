@@ -1090,14 +1090,26 @@ namespace Photo_to_Cartoon
 					if (fileInfo.Name != null)
 					{
 						Bitmap bitmap;
+						Image file;
 						try
 						{
-							bitmap = new Bitmap(Image.FromFile(fileInfo.FullName));
+							file = Image.FromFile(fileInfo.FullName);
 						}
 						catch
 						{
-							bitmap = new Bitmap(Image.FromFile(fileInfo.Name));
+							// A file that is no picture is refused here, before a trial is counted.
+							try
+							{
+								file = Image.FromFile(fileInfo.Name);
+							}
+							catch
+							{
+								MessageBox.Show(English.NOT_IMAGE_FILE);
+								return;
+							}
 						}
+						bitmap = new Bitmap(file);
+						file.Dispose();
 						// Pictures under 3000 pixels on both sides are kept as they are.
 						if (bitmap.Width < 3000 && bitmap.Height < 3000)
 						{
@@ -1215,10 +1227,10 @@ namespace Photo_to_Cartoon
 				isBusy = true;
 				timer.Enabled = true;
 				action = (int)Actions.ChangeDetails;
-				StartThread();
-				// Reflects the history when the job is queued; the SetState call at job end
-				// refreshes it again.
+				// Reflects the history before the job is queued; Processing then keeps undo and
+				// redo off until the SetState call at job end refreshes them.
 				SetUndoRedo();
+				StartThread();
 			}
 		}
 
@@ -1483,8 +1495,16 @@ namespace Photo_to_Cartoon
 				// BitmapFile renders at the output size and the stream is closed after writing.
 				if ((myStream = sfdSaveImage.OpenFile()) != null)
 				{
-					BitmapFile(saveWidth, saveHeight).Save(myStream, myImageCodecInfo, myEncoderParameters);
-					myStream.Close();
+					Bitmap fileImage = BitmapFile(saveWidth, saveHeight);
+					try
+					{
+						fileImage.Save(myStream, myImageCodecInfo, myEncoderParameters);
+					}
+					finally
+					{
+						fileImage.Dispose();
+						myStream.Close();
+					}
 				}
 			}
 
@@ -1508,6 +1528,7 @@ namespace Photo_to_Cartoon
 			g.Clear(Color.White);
 			g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.High;
 			g.DrawImage(image, 0, 0, width, height);
+			g.Dispose();
 			return fileImage;
 		}
 
@@ -1583,8 +1604,15 @@ namespace Photo_to_Cartoon
 					segmentator.SetSmoothness(trbSmooth.Value);
 					break;
 			}
-			// Ready is marshalled to the UI thread, so isBusy is cleared there.
-			this.Invoke(new MethodInvoker(this.Ready));
+			// Ready is marshalled to the UI thread, so isBusy is cleared there; a window closed
+			// meanwhile has nothing left to tell.
+			try
+			{
+				this.Invoke(new MethodInvoker(this.Ready));
+			}
+			catch (InvalidOperationException)
+			{
+			}
 		}
 		
 		/// <summary>
@@ -1792,6 +1820,10 @@ namespace Photo_to_Cartoon
 				{
 					tbxWidth.Text = saveWidth.ToString();
 				}
+				catch (OverflowException)
+				{
+					tbxWidth.Text = saveWidth.ToString();
+				}
 			}
 		}
 
@@ -1816,6 +1848,10 @@ namespace Photo_to_Cartoon
 				{
 					tbxHeight.Text = saveHeight.ToString();
 				}
+				catch (OverflowException)
+				{
+					tbxHeight.Text = saveHeight.ToString();
+				}
 			}
 		}
 
@@ -1826,7 +1862,7 @@ namespace Photo_to_Cartoon
 
 		private void mitPrint_Click(object sender, System.EventArgs e)
 		{
-			ppdPrint.ShowDialog();
+			btnPrint_Click(sender, e);
 		}
 
 		private void mitUndo_Click(object sender, System.EventArgs e)
@@ -2202,10 +2238,9 @@ namespace Photo_to_Cartoon
 		private void lllTutorial_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
 			//Add registry entry
-			Microsoft.Win32.RegistryKey regKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software", true);
-			regKey = regKey.CreateSubKey(this.CompanyName);
-			regKey = regKey.CreateSubKey(this.ProductName);
+			Microsoft.Win32.RegistryKey regKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Software\\" + this.CompanyName + "\\" + this.ProductName);
 			regKey.SetValue("Tutorial", 1);
+			regKey.Close();
 			Player tutor = new Player();
 			tutor.Show();
 			tutor.SetMode(Player.Mode.Starting);
@@ -2244,9 +2279,7 @@ namespace Photo_to_Cartoon
 			tutorialPromptTimer.Stop();
 			
 			//Add registry entry
-			Microsoft.Win32.RegistryKey regKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software", true);
-			regKey = regKey.CreateSubKey(this.CompanyName);
-			regKey = regKey.CreateSubKey(this.ProductName);
+			Microsoft.Win32.RegistryKey regKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Software\\" + this.CompanyName + "\\" + this.ProductName);
 
 			// CPU = 1 means the user already accepted a slow processor; the check is skipped.
 			int CPU = (int)regKey.GetValue("CPU", 0);
@@ -2282,7 +2315,9 @@ namespace Photo_to_Cartoon
 					}
 					else
 					{
+						regKey.Close();
 						this.Close();
+						return;
 					}
 				}
 			}
@@ -2308,6 +2343,7 @@ namespace Photo_to_Cartoon
 					regKey.SetValue("Tutorial", 1);
 				}
 			}
+			regKey.Close();
 		}
 
 		/// <summary>

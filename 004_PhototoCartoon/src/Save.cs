@@ -192,6 +192,7 @@ namespace Photo_to_Cartoon
                 {
                     graphics.DrawImageUnscaled(imageBubbles, 0, 0);
                 }
+                graphics.Dispose();
 
                 // Save image.
                 System.Windows.Forms.DialogResult result = this.sfdSaveImage.ShowDialog(this);
@@ -206,11 +207,13 @@ namespace Photo_to_Cartoon
                     // Save image in the specified format.
                     System.IO.Stream stream;
                     // The extension of the typed or chosen name decides the format, whatever
-                    // filter is selected; lower-casing makes ".JPG" match ".jpg".
+                    // filter is selected; lower-casing makes ".JPG" match ".jpg". Any other
+                    // extension, including none at all, is written as JPEG, the first format.
                     switch (extension.ToLower())
                     {
                         case ".jpeg":
                         case ".jpg":
+                        default:
                             stream = this.sfdSaveImage.OpenFile();
                             if (stream != null)
                             {
@@ -276,10 +279,6 @@ namespace Photo_to_Cartoon
                             // branches do.
                             svg.ToFile(this.sfdSaveImage.FileName);
                             break;
-                        default:
-                            // Any other extension, including none at all, throws here, before
-                            // Close is reached.
-                            throw new ArgumentOutOfRangeException(extension);
                     }
 
                     // Close does not end this method, so the disposals below still run after a
@@ -535,19 +534,26 @@ namespace Photo_to_Cartoon
                 graphics.Clear(Color.White);
 
                 // Draw image.
-                if (this.segmentator.showColor)
+                if (this.segmentator.showColor && imageColor != null)
                 {
                     graphics.DrawImageUnscaled(imageColor, 0, 0);
                 }
 
                 // Draw sketch.
-                if (this.segmentator.showSketch)
+                if (this.segmentator.showSketch && imageOutlines != null)
                 {
                     graphics.DrawImageUnscaled(imageOutlines, 0, 0);
                 }
 
-                // Dispose.
-                graphics.Dispose();
+                // Dispose the layers; the graphics belongs to the print controller.
+                if (imageColor != null)
+                {
+                    imageColor.Dispose();
+                }
+                if (imageOutlines != null)
+                {
+                    imageOutlines.Dispose();
+                }
             }
         }
 
@@ -660,6 +666,19 @@ namespace Photo_to_Cartoon
                 {
                     graphics.DrawImageUnscaled(imageBubbles, 0, 0);
                 }
+                graphics.Dispose();
+                if (imageColor != null)
+                {
+                    imageColor.Dispose();
+                }
+                if (imageOutlines != null)
+                {
+                    imageOutlines.Dispose();
+                }
+                if (imageBubbles != null)
+                {
+                    imageBubbles.Dispose();
+                }
 
                 EncoderParameter encoderParameter = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, (byte)60);
                 ImageCodecInfo imageCodecInfo = GetEncoderInfo("image/jpeg");
@@ -682,7 +701,9 @@ namespace Photo_to_Cartoon
                 webClient.UploadFileCompleted += new UploadFileCompletedEventHandler(this.UploadFileCompletedCallback);
                 // Returns at once; the POST of the temp file runs in the background and ends in
                 // UploadFileCompletedCallback.
-                webClient.UploadFileAsync(new Uri("http://share.example/upload/photo-to-cartoon-7-picture.php"), "POST", path);
+                // The temp file's path is the upload's token, so the completion callback deletes it.
+                this.SetState(Save.State.Uploading);
+                webClient.UploadFileAsync(new Uri("http://share.example/upload/photo-to-cartoon-7-picture.php"), "POST", path, path);
 
             }
         }
@@ -696,6 +717,8 @@ namespace Photo_to_Cartoon
         {
             // Set state.
             this.SetState(Save.State.Ready);
+            ((WebClient)sender).Dispose();
+            File.Delete((string)e.UserState);
 
             // Get id.
             try

@@ -965,8 +965,12 @@ namespace Svg
 				textNode.AppendChild(node);
 				
 				Graphics graphics = Graphics.FromHwnd(IntPtr.Zero);
-				Font font = new Font(new FontFamily(fontFamily), 1000.0f);
+				FontFamily family = new FontFamily(fontFamily);
+				Font font = new Font(family, 1000.0f);
 				SizeF textSize = graphics.MeasureString((string)text[i], font);
+				font.Dispose();
+				family.Dispose();
+				graphics.Dispose();
 				double maxSize = 1000 * width / textSize.Width;
 				double minSize = maxSize / 3;
 				

@@ -1,7 +1,7 @@
 /*
  * Stand-in for Windows Media Player's interop assembly (Interop.WMPLib), which the tutorial uses to
  * play its narration. It has only the members the tutorial calls, keeps the URL and volume it is
- * given and plays no sound.
+ * given (close clears the URL) and plays no sound.
  */
 namespace WMPLib
 {
@@ -22,6 +22,7 @@ namespace WMPLib
         bool windowlessVideo { get; set; }
         IWMPControls controls { get; }
         IWMPSettings settings { get; }
+        void close();
     }
 
     public interface WindowsMediaPlayer : IWMPPlayer4
@@ -62,6 +63,11 @@ namespace WMPLib
 
         public void stop()
         {
+        }
+
+        public void close()
+        {
+            this.url = "";
         }
 
         public int volume
