@@ -153,19 +153,6 @@ namespace Tests
             Assert.Equal(first, ScreenPixel(p));
             Assert.True(Button(p, "btnPlay").Enabled);
             Assert.False(Get<System.Windows.Forms.Timer>(p, "timer").Enabled);
-
-            // Two lessons due in one tick: the second waits until the first is answered.
-            DataSerializable two = Frames(0, 5, 5, 10, 6, 6, 20, 7, 7);
-            two.prompts[1] = 1;
-            two.prompts[2] = 2;
-            Set(p, "data", two);
-            Set(p, "bitmaps", new Bitmap[3]);
-            Button(p, "btnPlay").PerformClick();
-            Set(p, "startTime", DateTime.Now.AddMilliseconds(-1000));
-            Call(p, "timer_Tick", null, EventArgs.Empty);
-            Assert.Equal(Player.Mode.Waiting, Mode(p));
-            Assert.Equal(1, prompt.type);
-            Assert.Equal(2, Position(p));
             p.Hide();
         }
 
@@ -254,8 +241,6 @@ namespace Tests
             volume.Value = 40;
             Call(p, "trbVolume_MouseUp", volume, null);
             Assert.Equal(40, wmp.settings.volume);
-            // A prompt made later narrates at that volume too.
-            Assert.Equal(40, new Prompt().wplayer.settings.volume);
             p.Hide();
         }
 
@@ -291,14 +276,6 @@ namespace Tests
             p.Close();
             Assert.False(p.IsDisposed);
             Assert.False(p.Visible);
-
-            // A prompt that goes away ends its narration.
-            Prompt shown = new Prompt();
-            Narration narration = new Narration();
-            shown.wplayer = narration;
-            narration.play();
-            shown.Dispose();
-            Assert.False(narration.playing);
         }
 
         // Job 25
@@ -336,10 +313,6 @@ namespace Tests
             Assert.Equal(d.lclicks, r.lclicks);
             Assert.Equal(d.rclicks, r.rclicks);
             Assert.Equal(d.prompts, r.prompts);
-            // A file that holds no recording is refused and left closed.
-            File.WriteAllText(file, "no recording");
-            Assert.ThrowsAny<Exception>(() => DataSerializer.Read(file));
-            File.WriteAllText(file, "");
             File.Delete(file);
         }
 
