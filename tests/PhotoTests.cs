@@ -468,6 +468,9 @@ namespace Tests
 			Open();
 			Load(Picture(160, 120));
 			TextBox width = Get<TextBox>("tbxWidth"), height = Get<TextBox>("tbxHeight");
+			// The first digit of a width keeps its place: 2 gives height round(1.5) = 2, not width 3.
+			width.Text = "2";
+			Assert.Equal("2", width.Text);
 			width.Text = "400";
 			Assert.Equal("300", height.Text);
 			height.Text = "90";

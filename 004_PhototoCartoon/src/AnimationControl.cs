@@ -1366,6 +1366,7 @@ namespace Photo_to_Cartoon
         private void btnStopRecording_Click(object sender, EventArgs e)
         {
             // Ends a recording early; the file keeps the frames captured so far.
+            recordingTimer.Stop();
             if (aviWriter != null)
             {
                 aviWriter.Close();

@@ -236,6 +236,8 @@ namespace Photo_to_Cartoon
             }
             segmentator.bubbles.Remove(activeBubble);
             activeBubble = null;
+            // Cleared while no bubble is active; the bubble activated below then loads its own text.
+            tbxText.Text = "";
 
             // update display of selected bubble
             if (segmentator.bubbles.Count > 0)
@@ -258,7 +260,6 @@ namespace Photo_to_Cartoon
                 }
             }
 
-            tbxText.Text = "";
             SetState();
         }
 

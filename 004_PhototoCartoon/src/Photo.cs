@@ -1810,11 +1810,12 @@ namespace Photo_to_Cartoon
 					{
 						saveWidth = image.Width;
 					}
-					// For a 3000x2000 photo and width 1000, height = round(666.7) = 667; writing
-					// tbxHeight raises its handler, and the exchange stops once a handler writes
-					// back the text already in the box.
+					// For a 3000x2000 photo and width 1000, height = round(666.7) = 667; tbxHeight
+					// is disabled while it is written, so its handler leaves the typed width as it is.
 					saveHeight = (int)Math.Round((float)saveWidth * (float)photo.Height / (float)photo.Width);
+					tbxHeight.Enabled = false;
 					tbxHeight.Text = saveHeight.ToString();
+					tbxHeight.Enabled = true;
 				}
 				catch (FormatException)
 				{
@@ -1842,7 +1843,9 @@ namespace Photo_to_Cartoon
 						saveHeight = image.Height;
 					}
 					saveWidth = (int)Math.Round((float)saveHeight * (float)photo.Width / (float)photo.Height);
+					tbxWidth.Enabled = false;
 					tbxWidth.Text = saveWidth.ToString();
+					tbxWidth.Enabled = true;
 				}
 				catch (FormatException)
 				{
