@@ -6,7 +6,7 @@ cd "$(dirname "$0")"
 . tools/setup.sh
 case "${1:-}" in
   Tutorial) dotnet build Tutorial/Tutorial.csproj -v q -nologo >/dev/null && exec mono Tutorial/bin/Debug/net48/Tutorial.exe ;;
-  Photo) dotnet build 004_PhototoCartoon/PhotoToCartoon.csproj -v q -nologo >/dev/null && exec mono 004_PhototoCartoon/bin/Debug/net48/PhotoToCartoon.exe ;;
+  Photo) dotnet build Photo_to_Cartoon/PhotoToCartoon.csproj -v q -nologo >/dev/null && exec mono Photo_to_Cartoon/bin/Debug/net48/PhotoToCartoon.exe ;;
   ColoringExample) dotnet build ColoringExample/ColoringExample.csproj -v q -nologo >/dev/null && exec mono ColoringExample/bin/Debug/net48/ColoringExample.exe bin/examples ;;
   BubblerExample) dotnet build BubblerExample/BubblerExample.csproj -v q -nologo >/dev/null && exec mono BubblerExample/bin/Debug/net48/BubblerExample.exe bin/examples ;;
   *) echo "usage: ./start.sh Tutorial|Photo|ColoringExample|BubblerExample"; exit 2 ;;

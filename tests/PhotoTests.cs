@@ -1,5 +1,5 @@
 /*
- * Photo to Cartoon (004_PhototoCartoon): one test per job 1 to 19 of the main window, driven through
+ * Photo to Cartoon (Photo_to_Cartoon): one test per job 1 to 19 of the main window, driven through
  * Photo's own handlers as its InitializeComponent wires them, then the rules those jobs rest on.
  * Each test starts from a fresh registry for the product (its keys are deleted first), modal
  * dialogs are answered from inside the test by a timer, and the licence check stays in force.
