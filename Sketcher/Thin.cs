@@ -143,9 +143,9 @@ namespace Sketcher
 				{
 					nNeighbors++;
 				}
-				else if(*((short*)p0)==0 && *((ushort*)pPointer+((i+1)%8))==1)
+				else if(*((short*)p0)==0 && *(pPointer+((i+1)%8))==1)
 				{
-					if(i%2==0 || *((ushort*)pPointer+((i+7)%8))==0)
+					if(i%2==0 || *(pPointer+((i+7)%8))==0)
 					{
 						nBlackWhite++;
 					}
@@ -171,7 +171,7 @@ namespace Sketcher
 				{
 					if(*((sbyte*)(pixelsPointer+x+(*xp0)+(y+(*yp0))*width))!=0)
 					{
-						if(*((float*)(XYPointer+x+(*xp0)+width*(y+(*yp0))))<*((float*)(XYPointer+position)))
+						if(*(XYPointer+x+(*xp0)+width*(y+(*yp0)))<*(XYPointer+position))
 						{
 							if(RemovalCandidate(x+(*xp0)+(y+(*yp0))*width,pixelsPointer,pPointer,xpPointer,ypPointer))
 							{
