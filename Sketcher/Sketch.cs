@@ -133,7 +133,7 @@ namespace Sketcher
             gd.DrawImage(photo, new Rectangle(0, 0, width, height), new Rectangle(0, 0, photo.Width, photo.Height), GraphicsUnit.Pixel);
             BitmapData rs = resized.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
             int bytesPerPixel = 3;
-            byte* bitmapPointer1 = (byte*)(void*)rs.Scan0;
+            byte* bitmapPointer1 = (byte*)rs.Scan0;
             int heightInPixels1 = resized.Height;
             int widthInBytes1 = resized.Width * bytesPerPixel;
             int stride1 = rs.Stride;
