@@ -121,8 +121,7 @@ namespace Sketcher
 	
 		public Outline Scale(int width,int height)
 		{
-			Outline outline=new Outline(hysteresis,this.width,this.height,width,height);
-			return outline;
+			return new Outline(hysteresis,this.width,this.height,width,height);
 		}
 
         public unsafe ushort[] GetPixels(Bitmap photo, int width, int height)
