@@ -1,5 +1,5 @@
-using sketcher;
-using colorer;
+using Sketcher;
+using Coloring;
 
 namespace Svg
 {
