@@ -946,8 +946,8 @@ namespace Svg
 				xmlAttribute.Value = "central";
 				node.Attributes.Append(xmlAttribute);
 				xmlAttribute = xml.CreateAttribute("fill");
-				Color rgbColor = Coloring.Colorer.RGB2Lab(textFillColor);
-				xmlAttribute.Value = Lab2Hex(rgbColor.R, rgbColor.G, rgbColor.B);
+				Color labColor = Coloring.Colorer.RGB2Lab(textFillColor);
+				xmlAttribute.Value = Lab2Hex(labColor.R, labColor.G, labColor.B);
 				node.Attributes.Append(xmlAttribute);
 				xmlAttribute = xml.CreateAttribute("font-family");
 				xmlAttribute.Value = fontFamily;
@@ -956,8 +956,8 @@ namespace Svg
 				xmlAttribute.Value = "0"; //Will be animated below
 				node.Attributes.Append(xmlAttribute);
 				xmlAttribute = xml.CreateAttribute("stroke");
-				rgbColor = Coloring.Colorer.RGB2Lab(textStrokeColor);
-				xmlAttribute.Value = Lab2Hex(rgbColor.R, rgbColor.G, rgbColor.B);
+				labColor = Coloring.Colorer.RGB2Lab(textStrokeColor);
+				xmlAttribute.Value = Lab2Hex(labColor.R, labColor.G, labColor.B);
 				node.Attributes.Append(xmlAttribute);
 				xmlAttribute = xml.CreateAttribute("stroke-width");
 				xmlAttribute.Value = "1";
@@ -1087,10 +1087,10 @@ namespace Svg
 		/// <returns>True if successful</returns>
 		public bool ChangeTextColor(Color fillColor, Color strokeColor, XmlNode textNode)
 		{
-			Color rgbFillColor = Coloring.Colorer.RGB2Lab(fillColor);
-			string fillColorHex = Lab2Hex(rgbFillColor.R, rgbFillColor.G, rgbFillColor.B);
-			Color rgbStrokeColor = Coloring.Colorer.RGB2Lab(strokeColor);
-			string strokeColorHex = Lab2Hex(rgbStrokeColor.R, rgbStrokeColor.G, rgbStrokeColor.B);
+			Color labFillColor = Coloring.Colorer.RGB2Lab(fillColor);
+			string fillColorHex = Lab2Hex(labFillColor.R, labFillColor.G, labFillColor.B);
+			Color labStrokeColor = Coloring.Colorer.RGB2Lab(strokeColor);
+			string strokeColorHex = Lab2Hex(labStrokeColor.R, labStrokeColor.G, labStrokeColor.B);
 			if(xml != null)
 			{
 				XmlNodeList nodeList = textNode.SelectNodes("text[@class='text']");
