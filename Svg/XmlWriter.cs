@@ -72,8 +72,7 @@ namespace Svg
 				{
 					using(StreamReader reader = new StreamReader(stream))
 					{
-						string result = reader.ReadToEnd();
-						script.InnerText = result;
+						script.InnerText = reader.ReadToEnd();
 					}
 				}
 			}
@@ -189,9 +188,9 @@ namespace Svg
 						Color color = Color.FromArgb(System.Math.Min(255, System.Math.Max(0, (int)System.Math.Round(fill.group.groupValue0))), System.Math.Min(255, System.Math.Max(0, (int)System.Math.Round(fill.group.groupValue1))), System.Math.Min(255, System.Math.Max(0, (int)System.Math.Round(fill.group.groupValue2))));
 						Color rgbColor = Coloring.Colorer.Lab2RGB(color);
 						rgbColor = Color.FromArgb(
-							Coloring.Colorer.Overlay((int)rgbColor.R, 255, (float)brightness, false),
-							Coloring.Colorer.Overlay((int)rgbColor.G, 255, (float)brightness, false),
-							Coloring.Colorer.Overlay((int)rgbColor.B, 255, (float)brightness, false));
+							Coloring.Colorer.Overlay((int)rgbColor.R, 255, brightness, false),
+							Coloring.Colorer.Overlay((int)rgbColor.G, 255, brightness, false),
+							Coloring.Colorer.Overlay((int)rgbColor.B, 255, brightness, false));
 						color = Coloring.Colorer.RGB2Lab(rgbColor);
 						colorHex = Lab2Hex(color.R, color.G, color.B);
 					}
