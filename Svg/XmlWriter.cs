@@ -170,7 +170,7 @@ namespace Svg
 		/// </summary>
 		/// <param name="fills">Fills containing the colors</param>
 		/// <param name="brightness">Brightness of the final Outline</param>
-		/// <param name="opacity">Opacity of the conlors in the final Outline</param>
+		/// <param name="opacity">Opacity of the colors in the final Outline</param>
 		/// <param name="colorsNode">XmlNode in which the colors are added</param>
 		public void AddColors(Fills fills, float brightness, float opacity, XmlNode colorsNode)
 		{
@@ -694,7 +694,7 @@ namespace Svg
 		/// Changes the colors animation duration
 		/// </summary>
 		/// <param name="fills">Fills containing the colors</param>
-		/// <param name="vipColorsCount">Number if Fills with visually important colors</param>
+		/// <param name="vipColorsCount">Number of Fills with visually important colors</param>
 		/// <param name="outlinesCount">Number of Outlines</param>
 		/// <param name="lastOutlinesPoint">Last point of the last outline</param>
 		/// <param name="vipColorDuration">Animation duration of visually important colors</param>
@@ -926,7 +926,7 @@ namespace Svg
 				xmlAttribute = xml.CreateAttribute("class");
 				xmlAttribute.Value = "text";
 				node.Attributes.Append(xmlAttribute);
-				//invisible because this text will appear litteraly when the previous one is written entirely
+				//invisible because this text will appear literally when the previous one is written entirely
 				xmlAttribute = xml.CreateAttribute("visibility");
 				xmlAttribute.Value = "hidden";
 				node.Attributes.Append(xmlAttribute);
@@ -940,7 +940,7 @@ namespace Svg
 				xmlAttribute = xml.CreateAttribute("text-anchor");
 				xmlAttribute.Value = "middle";
 				node.Attributes.Append(xmlAttribute);
-				//let the text be in th ecenter of the picture
+				//let the text be in the center of the picture
 				xmlAttribute = xml.CreateAttribute("dominant-baseline");
 				xmlAttribute.Value = "central";
 				node.Attributes.Append(xmlAttribute);
@@ -1343,10 +1343,10 @@ namespace Svg
 
 		#region Calculations
 		/// <summary>
-		/// Calculates the lenght of the Outline
+		/// Calculates the length of the Outline
 		/// </summary>
 		/// <param name="points">PointF[] of the points of the Outline Path</param>
-		/// <returns>Lenght of the Outline</returns>
+		/// <returns>Length of the Outline</returns>
 		private double LengthAlongPath(PointF[] points)
 		{
 			double length = 0.0;
@@ -1365,7 +1365,7 @@ namespace Svg
 
 		#region Conversions
 		/// <summary>
-		/// Calculates the HTML hexidecimal value of the Lab value given
+		/// Calculates the HTML hexadecimal value of the Lab value given
 		/// e.g.: #EEEEEE
 		/// </summary>
 		/// <param name="value1">Value of color 1</param>
