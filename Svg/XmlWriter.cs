@@ -72,8 +72,7 @@ namespace Svg
 				{
 					using(StreamReader reader = new StreamReader(stream))
 					{
-						string result = reader.ReadToEnd();
-						script.InnerText = result;
+						script.InnerText = reader.ReadToEnd();
 					}
 				}
 			}
@@ -171,7 +170,7 @@ namespace Svg
 		/// </summary>
 		/// <param name="fills">Fills containing the colors</param>
 		/// <param name="brightness">Brightness of the final Outline</param>
-		/// <param name="opacity">Opacity of the conlors in the final Outline</param>
+		/// <param name="opacity">Opacity of the colors in the final Outline</param>
 		/// <param name="colorsNode">XmlNode in which the colors are added</param>
 		public void AddColors(Fills fills, float brightness, float opacity, XmlNode colorsNode)
 		{
@@ -189,9 +188,9 @@ namespace Svg
 						Color color = Color.FromArgb(System.Math.Min(255, System.Math.Max(0, (int)System.Math.Round(fill.group.groupValue0))), System.Math.Min(255, System.Math.Max(0, (int)System.Math.Round(fill.group.groupValue1))), System.Math.Min(255, System.Math.Max(0, (int)System.Math.Round(fill.group.groupValue2))));
 						Color rgbColor = Coloring.Colorer.Lab2RGB(color);
 						rgbColor = Color.FromArgb(
-							Coloring.Colorer.Overlay((int)rgbColor.R, 255, (float)brightness, false),
-							Coloring.Colorer.Overlay((int)rgbColor.G, 255, (float)brightness, false),
-							Coloring.Colorer.Overlay((int)rgbColor.B, 255, (float)brightness, false));
+							Coloring.Colorer.Overlay((int)rgbColor.R, 255, brightness, false),
+							Coloring.Colorer.Overlay((int)rgbColor.G, 255, brightness, false),
+							Coloring.Colorer.Overlay((int)rgbColor.B, 255, brightness, false));
 						color = Coloring.Colorer.RGB2Lab(rgbColor);
 						colorHex = Lab2Hex(color.R, color.G, color.B);
 					}
@@ -695,7 +694,7 @@ namespace Svg
 		/// Changes the colors animation duration
 		/// </summary>
 		/// <param name="fills">Fills containing the colors</param>
-		/// <param name="vipColorsCount">Number if Fills with visually important colors</param>
+		/// <param name="vipColorsCount">Number of Fills with visually important colors</param>
 		/// <param name="outlinesCount">Number of Outlines</param>
 		/// <param name="lastOutlinesPoint">Last point of the last outline</param>
 		/// <param name="vipColorDuration">Animation duration of visually important colors</param>
@@ -927,7 +926,7 @@ namespace Svg
 				xmlAttribute = xml.CreateAttribute("class");
 				xmlAttribute.Value = "text";
 				node.Attributes.Append(xmlAttribute);
-				//invisible because this text will appear litteraly when the previous one is written entirely
+				//invisible because this text will appear literally when the previous one is written entirely
 				xmlAttribute = xml.CreateAttribute("visibility");
 				xmlAttribute.Value = "hidden";
 				node.Attributes.Append(xmlAttribute);
@@ -941,13 +940,13 @@ namespace Svg
 				xmlAttribute = xml.CreateAttribute("text-anchor");
 				xmlAttribute.Value = "middle";
 				node.Attributes.Append(xmlAttribute);
-				//let the text be in th ecenter of the picture
+				//let the text be in the center of the picture
 				xmlAttribute = xml.CreateAttribute("dominant-baseline");
 				xmlAttribute.Value = "central";
 				node.Attributes.Append(xmlAttribute);
 				xmlAttribute = xml.CreateAttribute("fill");
-				Color rgbColor = Coloring.Colorer.RGB2Lab(textFillColor);
-				xmlAttribute.Value = Lab2Hex(rgbColor.R, rgbColor.G, rgbColor.B);
+				Color labColor = Coloring.Colorer.RGB2Lab(textFillColor);
+				xmlAttribute.Value = Lab2Hex(labColor.R, labColor.G, labColor.B);
 				node.Attributes.Append(xmlAttribute);
 				xmlAttribute = xml.CreateAttribute("font-family");
 				xmlAttribute.Value = fontFamily;
@@ -956,8 +955,8 @@ namespace Svg
 				xmlAttribute.Value = "0"; //Will be animated below
 				node.Attributes.Append(xmlAttribute);
 				xmlAttribute = xml.CreateAttribute("stroke");
-				rgbColor = Coloring.Colorer.RGB2Lab(textStrokeColor);
-				xmlAttribute.Value = Lab2Hex(rgbColor.R, rgbColor.G, rgbColor.B);
+				labColor = Coloring.Colorer.RGB2Lab(textStrokeColor);
+				xmlAttribute.Value = Lab2Hex(labColor.R, labColor.G, labColor.B);
 				node.Attributes.Append(xmlAttribute);
 				xmlAttribute = xml.CreateAttribute("stroke-width");
 				xmlAttribute.Value = "1";
@@ -1087,10 +1086,10 @@ namespace Svg
 		/// <returns>True if successful</returns>
 		public bool ChangeTextColor(Color fillColor, Color strokeColor, XmlNode textNode)
 		{
-			Color rgbFillColor = Coloring.Colorer.RGB2Lab(fillColor);
-			string fillColorHex = Lab2Hex(rgbFillColor.R, rgbFillColor.G, rgbFillColor.B);
-			Color rgbStrokeColor = Coloring.Colorer.RGB2Lab(strokeColor);
-			string strokeColorHex = Lab2Hex(rgbStrokeColor.R, rgbStrokeColor.G, rgbStrokeColor.B);
+			Color labFillColor = Coloring.Colorer.RGB2Lab(fillColor);
+			string fillColorHex = Lab2Hex(labFillColor.R, labFillColor.G, labFillColor.B);
+			Color labStrokeColor = Coloring.Colorer.RGB2Lab(strokeColor);
+			string strokeColorHex = Lab2Hex(labStrokeColor.R, labStrokeColor.G, labStrokeColor.B);
 			if(xml != null)
 			{
 				XmlNodeList nodeList = textNode.SelectNodes("text[@class='text']");
@@ -1344,10 +1343,10 @@ namespace Svg
 
 		#region Calculations
 		/// <summary>
-		/// Calculates the lenght of the Outline
+		/// Calculates the length of the Outline
 		/// </summary>
 		/// <param name="points">PointF[] of the points of the Outline Path</param>
-		/// <returns>Lenght of the Outline</returns>
+		/// <returns>Length of the Outline</returns>
 		private double LengthAlongPath(PointF[] points)
 		{
 			double length = 0.0;
@@ -1366,7 +1365,7 @@ namespace Svg
 
 		#region Conversions
 		/// <summary>
-		/// Calculates the HTML hexidecimal value of the Lab value given
+		/// Calculates the HTML hexadecimal value of the Lab value given
 		/// e.g.: #EEEEEE
 		/// </summary>
 		/// <param name="value1">Value of color 1</param>
