@@ -94,9 +94,9 @@ namespace Tutorial
 		{
 			// Compared against the old static value before it is overwritten below; reversing
 			// these steps would make the change undetectable.
-			bool flag = false;
+			bool soundChanged = false;
 			if (sound != Prompt.sound) 
-				flag = true;
+				soundChanged = true;
 			Prompt.sound = sound;
 			Prompt.volume = volume;
 			if (wplayer != null)
@@ -112,7 +112,7 @@ namespace Tutorial
 					}
 					else if (this.Visible)
 					{
-						if (flag)
+						if (soundChanged)
 						{
 							// Reloading the URL plays the current lesson's narration from the
 							// beginning rather than resuming it.
