@@ -85,7 +85,7 @@ namespace Tutorial
     
     /// <summary>
     /// Required for deserialization when the namespace of the
-    /// DataSerializable class has been changed from TurorialWriter
+    /// DataSerializable class has been changed from TutorialWriter
     /// to just Tutorial.
     /// </summary>
     sealed class typeconvertor : SerializationBinder 
