@@ -1013,9 +1013,9 @@ namespace Photo_to_Cartoon
             rtbText.Size = new Size(150, 25);
             rtbText.Location = new Point(48, 10);
             rtbText.Multiline = false;
-            // The KeyDown event is routed to richTextBox_KeyUp, so Enter is handled before the box
+            // The handler runs on KeyDown, so Enter is handled before the box
             // processes the key.
-            rtbText.KeyDown += new KeyEventHandler(richTextBox_KeyUp);
+            rtbText.KeyDown += new KeyEventHandler(richTextBox_KeyDown);
             rtbText.TextChanged += new EventHandler(richTextBox_TextChanged);
             rtbText.GotFocus += new EventHandler(richTextBox_GotFocus);
             pnlTextLine.Controls.Add(rtbText);
@@ -1066,7 +1066,7 @@ namespace Photo_to_Cartoon
             btnUpdateText.Enabled = true;
         }
 
-        private void richTextBox_KeyUp(object sender, KeyEventArgs e)
+        private void richTextBox_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.Return)
             {
