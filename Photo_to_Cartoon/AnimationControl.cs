@@ -1251,7 +1251,7 @@ namespace Photo_to_Cartoon
         {
             // Removes every caption line and records whether any held text. The SVG is regenerated
             // with an empty caption list only in that case; otherwise there is no reload.
-            bool alarm = false;
+            bool textRemoved = false;
             while (flpText.Controls.Count > 0)
             {
                 Control pnlTextLine = flpText.Controls[0];
@@ -1265,14 +1265,14 @@ namespace Photo_to_Cartoon
                         textString = textString.TrimEnd(charsToTrim);
                         if (textString != "")
                         {
-                            alarm = true;
+                            textRemoved = true;
                         }
                     }
                 }
                 flpText.Controls.Remove(pnlTextLine);
             }
             pnlTextDuration.Enabled = false;
-            if (alarm)
+            if (textRemoved)
             {
                 SetState(State.Processing);
                 animator.SetText(GetTextFromLines());
