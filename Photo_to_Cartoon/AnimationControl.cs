@@ -1055,7 +1055,7 @@ namespace Photo_to_Cartoon
         private void btnAdd_Click(object sender, EventArgs e)
         {
             // A new empty line enables the commit, delete-all and color buttons at once.
-            RichTextBox rtbText = AddTextLine();
+            AddTextLine();
             btnUpdateText.Enabled = true;
             btnDeleteText.Enabled = true;
             btnTextColor.Enabled = true;
