@@ -1013,9 +1013,9 @@ namespace Photo_to_Cartoon
             rtbText.Size = new Size(150, 25);
             rtbText.Location = new Point(48, 10);
             rtbText.Multiline = false;
-            // The KeyDown event is routed to richTextBox_KeyUp, so Enter is handled before the box
+            // The handler runs on KeyDown, so Enter is handled before the box
             // processes the key.
-            rtbText.KeyDown += new KeyEventHandler(richTextBox_KeyUp);
+            rtbText.KeyDown += new KeyEventHandler(richTextBox_KeyDown);
             rtbText.TextChanged += new EventHandler(richTextBox_TextChanged);
             rtbText.GotFocus += new EventHandler(richTextBox_GotFocus);
             pnlTextLine.Controls.Add(rtbText);
@@ -1055,7 +1055,7 @@ namespace Photo_to_Cartoon
         private void btnAdd_Click(object sender, EventArgs e)
         {
             // A new empty line enables the commit, delete-all and color buttons at once.
-            RichTextBox rtbText = AddTextLine();
+            AddTextLine();
             btnUpdateText.Enabled = true;
             btnDeleteText.Enabled = true;
             btnTextColor.Enabled = true;
@@ -1066,7 +1066,7 @@ namespace Photo_to_Cartoon
             btnUpdateText.Enabled = true;
         }
 
-        private void richTextBox_KeyUp(object sender, KeyEventArgs e)
+        private void richTextBox_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.Return)
             {
@@ -1251,7 +1251,7 @@ namespace Photo_to_Cartoon
         {
             // Removes every caption line and records whether any held text. The SVG is regenerated
             // with an empty caption list only in that case; otherwise there is no reload.
-            bool alarm = false;
+            bool textRemoved = false;
             while (flpText.Controls.Count > 0)
             {
                 Control pnlTextLine = flpText.Controls[0];
@@ -1265,14 +1265,14 @@ namespace Photo_to_Cartoon
                         textString = textString.TrimEnd(charsToTrim);
                         if (textString != "")
                         {
-                            alarm = true;
+                            textRemoved = true;
                         }
                     }
                 }
                 flpText.Controls.Remove(pnlTextLine);
             }
             pnlTextDuration.Enabled = false;
-            if (alarm)
+            if (textRemoved)
             {
                 SetState(State.Processing);
                 animator.SetText(GetTextFromLines());
