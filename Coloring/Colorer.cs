@@ -541,7 +541,7 @@ namespace Coloring
         {
             // 6/29 is the breakpoint of the inverse Lab function; below it, a linear segment
             // replaces the cube.
-            double acknowledge = 6.0 / 29.0;
+            double delta = 6.0 / 29.0;
 
             double y = (color0.R + 16 - 128) / 116.0;
             double x = y + ((color0.G - 128) / 500.0);
@@ -549,9 +549,9 @@ namespace Coloring
             double[] color1 = new double[3];
             double[] color = new double[3];
 
-            double xr = x > acknowledge ? 0.9505 * (x * x * x) : (x - 4.0 / 29.0) * 3.0 * (acknowledge * acknowledge) * 0.9505;
-            double yr = y > acknowledge ? 1.0000 * (y * y * y) : (y - 4.0 / 29.0) * 3.0 * (acknowledge * acknowledge) * 1.0000;
-            double zr = z > acknowledge ? 1.0890 * (z * z * z) : (z - 4.0 / 29.0) * 3.0 * (acknowledge * acknowledge) * 1.0890;
+            double xr = x > delta ? 0.9505 * (x * x * x) : (x - 4.0 / 29.0) * 3.0 * (delta * delta) * 0.9505;
+            double yr = y > delta ? 1.0000 * (y * y * y) : (y - 4.0 / 29.0) * 3.0 * (delta * delta) * 1.0000;
+            double zr = z > delta ? 1.0890 * (z * z * z) : (z - 4.0 / 29.0) * 3.0 * (delta * delta) * 1.0890;
 
             color1[0] = xr * 3.2410 - yr * 1.5374 - zr * 0.4986;
             color1[1] = -xr * 0.9692 + yr * 1.8760 + zr * 0.0416;
@@ -562,13 +562,13 @@ namespace Coloring
             { color[a] = color1[a] <= 0.0031308 ? 12.92 * color1[a] : 1.055 * Math.Pow(color1[a], 1 / 2.4) - 0.055; }
 
             // Clamping keeps out-of-gamut results within valid bytes.
-            UInt16 color7 = (UInt16)Math.Round(Math.Max(0, Math.Min(255, color[0] * 255)));
-            UInt16 color8 = (UInt16)Math.Round(Math.Max(0, Math.Min(255, color[1] * 255)));
-            UInt16 color9 = (UInt16)Math.Round(Math.Max(0, Math.Min(255, color[2] * 255)));
+            UInt16 red = (UInt16)Math.Round(Math.Max(0, Math.Min(255, color[0] * 255)));
+            UInt16 green = (UInt16)Math.Round(Math.Max(0, Math.Min(255, color[1] * 255)));
+            UInt16 blue = (UInt16)Math.Round(Math.Max(0, Math.Min(255, color[2] * 255)));
 
             color1 = null;
 
-            return Color.FromArgb(color7, color8, color9);
+            return Color.FromArgb(red, green, blue);
 
         }
 
@@ -597,11 +597,11 @@ namespace Coloring
             double lab2 = 500.0 * (Fxyz(c1 / 0.9505) - Fxyz(c2 / 1));
             double lab3 = 200.0 * (Fxyz(c2 / 1) - Fxyz(c3 / 1.0890));
 
-            UInt16 color7 = (UInt16)Math.Round(Math.Max(0, Math.Min(255, lab1 + 128)));
-            UInt16 color8 = (UInt16)Math.Round(Math.Max(0, Math.Min(255, lab2 + 128)));
-            UInt16 color9 = (UInt16)Math.Round(Math.Max(0, Math.Min(255, lab3 + 128)));
+            UInt16 packedL = (UInt16)Math.Round(Math.Max(0, Math.Min(255, lab1 + 128)));
+            UInt16 packedA = (UInt16)Math.Round(Math.Max(0, Math.Min(255, lab2 + 128)));
+            UInt16 packedB = (UInt16)Math.Round(Math.Max(0, Math.Min(255, lab3 + 128)));
 
-            return Color.FromArgb(color7, color8, color9);
+            return Color.FromArgb(packedL, packedA, packedB);
 
         }
     }
