@@ -186,7 +186,7 @@ namespace Coloring
                             // Full-opacity overlay on the gray base: for base 211 and texel 128
                             // the result is 255 - 255*44/255 = 211. A mid-gray texel therefore
                             // keeps the base, while lighter or darker texels shift it.
-                            bitmap[(int)(j * bpp + i * bitmapstride + z)] = (byte)Colorer.Overlay(bitmap[(int)(j * bpp + i * bitmapstride + z)], tbitmapb[(int)(x * bpp + y * tbitmapstride + z)], 1.0F, false);
+                            bitmap[j * bpp + i * bitmapstride + z] = (byte)Colorer.Overlay(bitmap[j * bpp + i * bitmapstride + z], tbitmapb[x * bpp + y * tbitmapstride + z], 1.0F, false);
                         }
                     }
                 }
@@ -308,7 +308,7 @@ namespace Coloring
                     {
                         // Trace with brightness 0.5: a channel of 100 becomes 100*(255+127.5)/255
                         // = 150, and a channel of 200 becomes 255 - 128*55/255 ≈ 227.
-                        dstPtr[(int)(j * bpp + i * dstStride + z)] = (byte)Colorer.Overlay(srcPtr[(int)(j * bpp + i * srcStride + z)], (255), this.brightness, false);
+                        dstPtr[j * bpp + i * dstStride + z] = (byte)Colorer.Overlay(srcPtr[j * bpp + i * srcStride + z], (255), this.brightness, false);
                     }
                 }
             }
@@ -355,7 +355,7 @@ namespace Coloring
                         // Unsaturate caps bright bases at 200 so that white areas still show
                         // grain. Without the cap, a base of 255 returns 255 for any texel; with
                         // it, texel 200 gives 255 - 111*55/255 ≈ 231.
-                        dstPtr[(int)(j * bpp + i * dstStride + z)] = (byte)Colorer.Overlay(Colorer.Overlay(srcPtr[(int)(j * bpp + i * srcStride + z)], (255), this.brightness, false), tPtr[(int)(x * bpp + y * tStride + z)], 1, true);
+                        dstPtr[j * bpp + i * dstStride + z] = (byte)Colorer.Overlay(Colorer.Overlay(srcPtr[j * bpp + i * srcStride + z], (255), this.brightness, false), tPtr[x * bpp + y * tStride + z], 1, true);
                     }
                 }
             }
