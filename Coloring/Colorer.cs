@@ -181,7 +181,7 @@ namespace Coloring
                         int x = j % tw;
                         int y = i % th;
 
-                        for (int z = 0; z < 3; z++)
+                        for (int z = 0; z < bpp; z++)
                         {
                             // Full-opacity overlay on the gray base: for base 211 and texel 128
                             // the result is 255 - 255*44/255 = 211. A mid-gray texel therefore
@@ -304,7 +304,7 @@ namespace Coloring
             {
                 for (int j = 0; j < w; j++)
                 {
-                    for (int z = 0; z < 3; z++)
+                    for (int z = 0; z < bpp; z++)
                     {
                         // Trace with brightness 0.5: a channel of 100 becomes 100*(255+127.5)/255
                         // = 150, and a channel of 200 becomes 255 - 128*55/255 ≈ 227.
@@ -350,7 +350,7 @@ namespace Coloring
                     int x = j % tw;
                     int y = i % th;
 
-                    for (int z = 0; z < 3; z++)
+                    for (int z = 0; z < bpp; z++)
                     {
                         // Unsaturate caps bright bases at 200 so that white areas still show
                         // grain. Without the cap, a base of 255 returns 255 for any texel; with
