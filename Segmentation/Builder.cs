@@ -238,13 +238,13 @@ namespace Segmentation
             int edge = 2 * prevEdgeOffset;
             int revEdge = prevEdgeOffset;
             int currEdge = currEdgeOffset;
-            int ref1 = 0;
-            int ref2 = 0;
+            int firstEdge = 0;
+            int existing = 0;
 
             for (int i = currPixOffset; i < nextPixOffset; i++)
             {
-                ref2 = nextEdge;
-                ref1 = nextEdge;
+                existing = nextEdge;
+                firstEdge = nextEdge;
                 int currChild = this.pyramid.pixelChild[i];
                 while (currChild != -1)
                 {
@@ -256,19 +256,19 @@ namespace Segmentation
 
                         if (i <= otherParent)
                         {
-                            ref2 = ref1;
-                            while (ref2 < nextEdge)
+                            existing = firstEdge;
+                            while (existing < nextEdge)
                             {
-                                if (this.pyramid.edgePair[ref2 + 1] == otherParent)
+                                if (this.pyramid.edgePair[existing + 1] == otherParent)
                                 {
                                     int ind = edge / 2;
-                                    this.pyramid.edgeParent[ind] = ref2 / 2;
+                                    this.pyramid.edgeParent[ind] = existing / 2;
                                     break;
                                 }
-                                ref2 += 2;
+                                existing += 2;
                             }
 
-                            if (ref2 >= nextEdge) // didn't find the edge
+                            if (existing >= nextEdge) // didn't find the edge
                             {
                                 this.pyramid.edgePair[nextEdge] = i;
                                 this.pyramid.edgePair[nextEdge + 1] = otherParent;
@@ -293,18 +293,18 @@ namespace Segmentation
 
                         if (i <= uParent)
                         {
-                            ref2 = ref1;
-                            while (ref2 < nextEdge)
+                            existing = firstEdge;
+                            while (existing < nextEdge)
                             {
-                                if (this.pyramid.edgePair[ref2 + 1] == uParent)
+                                if (this.pyramid.edgePair[existing + 1] == uParent)
                                 {
-                                    this.pyramid.edgeParent[this.pyramid.edgeReverse[revEdge]] = ref2 / 2;
+                                    this.pyramid.edgeParent[this.pyramid.edgeReverse[revEdge]] = existing / 2;
                                     break;
                                 }
-                                ref2 += 2;
+                                existing += 2;
                             }
 
-                            if (ref2 >= nextEdge) // didn't find the edge
+                            if (existing >= nextEdge) // didn't find the edge
                             {
                                 this.pyramid.edgePair[nextEdge] = i;
                                 this.pyramid.edgePair[nextEdge + 1] = uParent;
