@@ -678,17 +678,17 @@ namespace Segmentation
                 this.pyramid.pixelParent[i + pixelOffset] = -1;
             }
 
-            int ref1 = pixelOffset;
-            int ref2 = pixelOffsetNext;
+            int nextStart = pixelOffset;
+            int nextEnd = pixelOffsetNext;
 
-            while (ref1 != -1)
+            while (nextStart != -1)
             {
-                int end1 = ref2;
-                int start1 = ref1;
-                ref1 = -1;
-                ref2 = -1;
+                int end = nextEnd;
+                int start = nextStart;
+                nextStart = -1;
+                nextEnd = -1;
 
-                for (i = start1; i < end1; i++)
+                for (i = start; i < end; i++)
                 {
                     if (this.pyramid.pixelParent[i] == -1)
                     {
@@ -696,11 +696,11 @@ namespace Segmentation
                         int neighbourCount = FindNeighbors(i, ref parent);
                         if (neighbourCount == -1)
                         {
-                            if (ref1 == -1)
+                            if (nextStart == -1)
                             {
-                                ref1 = i;
+                                nextStart = i;
                             }
-                            ref2 = i + 1;
+                            nextEnd = i + 1;
                         }
                         else
                         {
