@@ -787,14 +787,14 @@ namespace Segmentation
 
             int sum = 0;
             int ind = 2 * this.edgeOffset;
-            int edgePairnumber;
+            int similarity;
 
             for (i = 0; i < this.edgeSpan; i++)
             {
                 if (this.pyramid.edgePair[ind] != this.pyramid.edgePair[ind + 1])
                 {
-                    edgePairnumber = (int)this.Similarity(ind);
-                    histogram[edgePairnumber]++;
+                    similarity = (int)this.Similarity(ind);
+                    histogram[similarity]++;
                     sum++;
                 }
                 ind += 2;
@@ -822,7 +822,7 @@ namespace Segmentation
         private int FindNeighbors(int center, ref int parent)
         {
             parent = -1;
-            int currentSiblingNo = pyramid.pixelSib[center];
+            int centerLabel = pyramid.pixelSib[center];
             int edge = 0;
             int revEdge = 0;
             int neighbourCount = 0;
@@ -834,7 +834,7 @@ namespace Segmentation
                 if (pyramid.edgePair[edge] != pyramid.edgePair[edge + 1])
                 {
                     neighbours[neighbourCount] = pyramid.edgePair[edge + 1];
-                    if ((currentSiblingNo < pyramid.pixelSib[neighbours[neighbourCount]])
+                    if ((centerLabel < pyramid.pixelSib[neighbours[neighbourCount]])
                         && (pyramid.pixelParent[neighbours[neighbourCount]] == -1)
                         && (Similarity(edge) <= threshold))
                     {
@@ -861,7 +861,7 @@ namespace Segmentation
             {
                 edge = 2 * pyramid.edgeReverse[revEdge];
                 neighbours[neighbourCount] = pyramid.edgePair[edge];
-                if ((currentSiblingNo < pyramid.pixelSib[neighbours[neighbourCount]])
+                if ((centerLabel < pyramid.pixelSib[neighbours[neighbourCount]])
                 && (pyramid.pixelParent[neighbours[neighbourCount]] == -1)
                 && (Similarity(edge) <= threshold))
                 {
@@ -893,7 +893,7 @@ namespace Segmentation
             int acceptedCount = 0;
             for (int i = 0; i < neighbourCount; i++)
             {
-                bool flag = true;
+                bool accept = true;
 
                 int neighbour = neighbours[i];
 
@@ -909,16 +909,16 @@ namespace Segmentation
                             {
                                 if (Similarity(edge) > threshold)
                                 {
-                                    flag = false;
+                                    accept = false;
                                 }
                                 break;
                             }
                         }
-                        if (!flag) { break; }
+                        if (!accept) { break; }
                         edge += 2;
                     }
 
-                    if (flag)
+                    if (accept)
                     {
                         revEdge = pyramid.edgeReverseMap[neighbour];
                         while (revEdge < pyramid.edgeReverseMap[neighbour + 1])
@@ -931,18 +931,18 @@ namespace Segmentation
                                 {
                                     if (Similarity(edge) > threshold)
                                     {
-                                        flag = false;
+                                        accept = false;
                                     }
                                     break;
                                 }
                             }
-                            if (!flag) { break; }
+                            if (!accept) { break; }
                             revEdge += 1;
                         }
                     }
                 }
 
-                if (flag)
+                if (accept)
                 {
                     accepted[acceptedCount] = neighbour;
                     acceptedCount += 1;
