@@ -134,8 +134,8 @@ namespace Segmentation
         private void DrawEdges()
         {
             System.Drawing.Bitmap bitmap1 = new System.Drawing.Bitmap(this.width * 10, this.height * 10);
-            System.Drawing.Graphics image1 = System.Drawing.Graphics.FromImage(bitmap1);
-            image1.Clear(System.Drawing.Color.White);
+            System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap1);
+            graphics.Clear(System.Drawing.Color.White);
             System.Drawing.Pen pen1 = new System.Drawing.Pen(System.Drawing.Color.Black);
             int k = 0;
             for (int i = 0; i < this.height; i++)
@@ -146,7 +146,7 @@ namespace Segmentation
                     {
                         if (this.pyramid.edgeValue[k] > 0)
                         {
-                            image1.DrawLine(pen1, (j + 1) * 10, i * 10, (j + 1) * 10, (i + 1) * 10);
+                            graphics.DrawLine(pen1, (j + 1) * 10, i * 10, (j + 1) * 10, (i + 1) * 10);
                         }
                         k++;
                     }
@@ -154,7 +154,7 @@ namespace Segmentation
                     {
                         if (this.pyramid.edgeValue[k] > 0)
                         {
-                            image1.DrawLine(pen1, j * 10, (i + 1) * 10, (j + 1) * 10, (i + 1) * 10);
+                            graphics.DrawLine(pen1, j * 10, (i + 1) * 10, (j + 1) * 10, (i + 1) * 10);
                         }
                         k++;
                     } 
