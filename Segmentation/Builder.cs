@@ -261,8 +261,7 @@ namespace Segmentation
                             {
                                 if (this.pyramid.edgePair[existing + 1] == otherParent)
                                 {
-                                    int ind = edge / 2;
-                                    this.pyramid.edgeParent[ind] = existing / 2;
+                                    this.pyramid.edgeParent[edge / 2] = existing / 2;
                                     break;
                                 }
                                 existing += 2;
@@ -272,8 +271,7 @@ namespace Segmentation
                             {
                                 this.pyramid.edgePair[nextEdge] = i;
                                 this.pyramid.edgePair[nextEdge + 1] = otherParent;
-                                int ind = edge / 2;
-                                this.pyramid.edgeParent[ind] = currEdge;
+                                this.pyramid.edgeParent[edge / 2] = currEdge;
                                 nextEdge += 2;
                                 currEdge++;
                                 if (currEdge == this.edgeLength)
