@@ -425,7 +425,6 @@ namespace Segmentation
             }
 
             int pixNo;
-            int currLevelNode1;
             int currLevelNode2;
             int indCheck;
             int ind1;
@@ -433,7 +432,6 @@ namespace Segmentation
             {
                 if (pyramid.edgePair[2 * currEdgeOffset + 2 * ind1] != pyramid.edgePair[2 * currEdgeOffset + 2 * ind1 + 1])
                 {
-                    currLevelNode1 = pyramid.edgePair[2 * currEdgeOffset + 2 * ind1];
                     currLevelNode2 = pyramid.edgePair[2 * currEdgeOffset + 2 * ind1 + 1];
                     indCheck = pyramid.edgeReverseMap[currLevelNode2];
                     while (pyramid.edgeReverse[indCheck] != -1)
@@ -751,10 +749,6 @@ namespace Segmentation
             edgeDistance = this.pyramid.edgeValue[indEdge];
 
             colorDistance = ColorDistance(3 * this.pyramid.edgePair[indEdgePair], 3 * this.pyramid.edgePair[indEdgePair + 1]);
-
-            Math.Min(this.pyramid.pixelArea[this.pyramid.edgePair[indEdgePair]], this.pyramid.pixelArea[this.pyramid.edgePair[indEdgePair + 1]]);
-
-            Math.Max(this.pyramid.pixelArea[this.pyramid.edgePair[indEdgePair]], this.pyramid.pixelArea[this.pyramid.edgePair[indEdgePair + 1]]);
 
             overAllSimilarity = (weight) * edgeDistance + (1.0 - weight) * colorDistance;
 
