@@ -134,8 +134,8 @@ namespace Segmentation
         private void DrawEdges()
         {
             System.Drawing.Bitmap bitmap1 = new System.Drawing.Bitmap(this.width * 10, this.height * 10);
-            System.Drawing.Graphics image1 = System.Drawing.Graphics.FromImage(bitmap1);
-            image1.Clear(System.Drawing.Color.White);
+            System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap1);
+            graphics.Clear(System.Drawing.Color.White);
             System.Drawing.Pen pen1 = new System.Drawing.Pen(System.Drawing.Color.Black);
             int k = 0;
             for (int i = 0; i < this.height; i++)
@@ -146,7 +146,7 @@ namespace Segmentation
                     {
                         if (this.pyramid.edgeValue[k] > 0)
                         {
-                            image1.DrawLine(pen1, (j + 1) * 10, i * 10, (j + 1) * 10, (i + 1) * 10);
+                            graphics.DrawLine(pen1, (j + 1) * 10, i * 10, (j + 1) * 10, (i + 1) * 10);
                         }
                         k++;
                     }
@@ -154,7 +154,7 @@ namespace Segmentation
                     {
                         if (this.pyramid.edgeValue[k] > 0)
                         {
-                            image1.DrawLine(pen1, j * 10, (i + 1) * 10, (j + 1) * 10, (i + 1) * 10);
+                            graphics.DrawLine(pen1, j * 10, (i + 1) * 10, (j + 1) * 10, (i + 1) * 10);
                         }
                         k++;
                     } 
@@ -238,13 +238,13 @@ namespace Segmentation
             int edge = 2 * prevEdgeOffset;
             int revEdge = prevEdgeOffset;
             int currEdge = currEdgeOffset;
-            int ref1 = 0;
-            int ref2 = 0;
+            int firstEdge = 0;
+            int existing = 0;
 
             for (int i = currPixOffset; i < nextPixOffset; i++)
             {
-                ref2 = nextEdge;
-                ref1 = nextEdge;
+                existing = nextEdge;
+                firstEdge = nextEdge;
                 int currChild = this.pyramid.pixelChild[i];
                 while (currChild != -1)
                 {
@@ -256,24 +256,22 @@ namespace Segmentation
 
                         if (i <= otherParent)
                         {
-                            ref2 = ref1;
-                            while (ref2 < nextEdge)
+                            existing = firstEdge;
+                            while (existing < nextEdge)
                             {
-                                if (this.pyramid.edgePair[ref2 + 1] == otherParent)
+                                if (this.pyramid.edgePair[existing + 1] == otherParent)
                                 {
-                                    int ind = edge / 2;
-                                    this.pyramid.edgeParent[ind] = ref2 / 2;
+                                    this.pyramid.edgeParent[edge / 2] = existing / 2;
                                     break;
                                 }
-                                ref2 += 2;
+                                existing += 2;
                             }
 
-                            if (ref2 >= nextEdge) // didn't find the edge
+                            if (existing >= nextEdge) // didn't find the edge
                             {
                                 this.pyramid.edgePair[nextEdge] = i;
                                 this.pyramid.edgePair[nextEdge + 1] = otherParent;
-                                int ind = edge / 2;
-                                this.pyramid.edgeParent[ind] = currEdge;
+                                this.pyramid.edgeParent[edge / 2] = currEdge;
                                 nextEdge += 2;
                                 currEdge++;
                                 if (currEdge == this.edgeLength)
@@ -293,18 +291,18 @@ namespace Segmentation
 
                         if (i <= uParent)
                         {
-                            ref2 = ref1;
-                            while (ref2 < nextEdge)
+                            existing = firstEdge;
+                            while (existing < nextEdge)
                             {
-                                if (this.pyramid.edgePair[ref2 + 1] == uParent)
+                                if (this.pyramid.edgePair[existing + 1] == uParent)
                                 {
-                                    this.pyramid.edgeParent[this.pyramid.edgeReverse[revEdge]] = ref2 / 2;
+                                    this.pyramid.edgeParent[this.pyramid.edgeReverse[revEdge]] = existing / 2;
                                     break;
                                 }
-                                ref2 += 2;
+                                existing += 2;
                             }
 
-                            if (ref2 >= nextEdge) // didn't find the edge
+                            if (existing >= nextEdge) // didn't find the edge
                             {
                                 this.pyramid.edgePair[nextEdge] = i;
                                 this.pyramid.edgePair[nextEdge + 1] = uParent;
@@ -427,7 +425,6 @@ namespace Segmentation
             }
 
             int pixNo;
-            int currLevelNode1;
             int currLevelNode2;
             int indCheck;
             int ind1;
@@ -435,7 +432,6 @@ namespace Segmentation
             {
                 if (pyramid.edgePair[2 * currEdgeOffset + 2 * ind1] != pyramid.edgePair[2 * currEdgeOffset + 2 * ind1 + 1])
                 {
-                    currLevelNode1 = pyramid.edgePair[2 * currEdgeOffset + 2 * ind1];
                     currLevelNode2 = pyramid.edgePair[2 * currEdgeOffset + 2 * ind1 + 1];
                     indCheck = pyramid.edgeReverseMap[currLevelNode2];
                     while (pyramid.edgeReverse[indCheck] != -1)
@@ -678,17 +674,17 @@ namespace Segmentation
                 this.pyramid.pixelParent[i + pixelOffset] = -1;
             }
 
-            int ref1 = pixelOffset;
-            int ref2 = pixelOffsetNext;
+            int nextStart = pixelOffset;
+            int nextEnd = pixelOffsetNext;
 
-            while (ref1 != -1)
+            while (nextStart != -1)
             {
-                int end1 = ref2;
-                int start1 = ref1;
-                ref1 = -1;
-                ref2 = -1;
+                int end = nextEnd;
+                int start = nextStart;
+                nextStart = -1;
+                nextEnd = -1;
 
-                for (i = start1; i < end1; i++)
+                for (i = start; i < end; i++)
                 {
                     if (this.pyramid.pixelParent[i] == -1)
                     {
@@ -696,11 +692,11 @@ namespace Segmentation
                         int neighbourCount = FindNeighbors(i, ref parent);
                         if (neighbourCount == -1)
                         {
-                            if (ref1 == -1)
+                            if (nextStart == -1)
                             {
-                                ref1 = i;
+                                nextStart = i;
                             }
-                            ref2 = i + 1;
+                            nextEnd = i + 1;
                         }
                         else
                         {
@@ -754,10 +750,6 @@ namespace Segmentation
 
             colorDistance = ColorDistance(3 * this.pyramid.edgePair[indEdgePair], 3 * this.pyramid.edgePair[indEdgePair + 1]);
 
-            Math.Min(this.pyramid.pixelArea[this.pyramid.edgePair[indEdgePair]], this.pyramid.pixelArea[this.pyramid.edgePair[indEdgePair + 1]]);
-
-            Math.Max(this.pyramid.pixelArea[this.pyramid.edgePair[indEdgePair]], this.pyramid.pixelArea[this.pyramid.edgePair[indEdgePair + 1]]);
-
             overAllSimilarity = (weight) * edgeDistance + (1.0 - weight) * colorDistance;
 
             return overAllSimilarity;
@@ -787,14 +779,14 @@ namespace Segmentation
 
             int sum = 0;
             int ind = 2 * this.edgeOffset;
-            int edgePairnumber;
+            int similarity;
 
             for (i = 0; i < this.edgeSpan; i++)
             {
                 if (this.pyramid.edgePair[ind] != this.pyramid.edgePair[ind + 1])
                 {
-                    edgePairnumber = (int)this.Similarity(ind);
-                    histogram[edgePairnumber]++;
+                    similarity = (int)this.Similarity(ind);
+                    histogram[similarity]++;
                     sum++;
                 }
                 ind += 2;
@@ -822,7 +814,7 @@ namespace Segmentation
         private int FindNeighbors(int center, ref int parent)
         {
             parent = -1;
-            int currentSiblingNo = pyramid.pixelSib[center];
+            int centerLabel = pyramid.pixelSib[center];
             int edge = 0;
             int revEdge = 0;
             int neighbourCount = 0;
@@ -834,7 +826,7 @@ namespace Segmentation
                 if (pyramid.edgePair[edge] != pyramid.edgePair[edge + 1])
                 {
                     neighbours[neighbourCount] = pyramid.edgePair[edge + 1];
-                    if ((currentSiblingNo < pyramid.pixelSib[neighbours[neighbourCount]])
+                    if ((centerLabel < pyramid.pixelSib[neighbours[neighbourCount]])
                         && (pyramid.pixelParent[neighbours[neighbourCount]] == -1)
                         && (Similarity(edge) <= threshold))
                     {
@@ -861,7 +853,7 @@ namespace Segmentation
             {
                 edge = 2 * pyramid.edgeReverse[revEdge];
                 neighbours[neighbourCount] = pyramid.edgePair[edge];
-                if ((currentSiblingNo < pyramid.pixelSib[neighbours[neighbourCount]])
+                if ((centerLabel < pyramid.pixelSib[neighbours[neighbourCount]])
                 && (pyramid.pixelParent[neighbours[neighbourCount]] == -1)
                 && (Similarity(edge) <= threshold))
                 {
@@ -893,7 +885,7 @@ namespace Segmentation
             int acceptedCount = 0;
             for (int i = 0; i < neighbourCount; i++)
             {
-                bool flag = true;
+                bool accept = true;
 
                 int neighbour = neighbours[i];
 
@@ -909,16 +901,16 @@ namespace Segmentation
                             {
                                 if (Similarity(edge) > threshold)
                                 {
-                                    flag = false;
+                                    accept = false;
                                 }
                                 break;
                             }
                         }
-                        if (!flag) { break; }
+                        if (!accept) { break; }
                         edge += 2;
                     }
 
-                    if (flag)
+                    if (accept)
                     {
                         revEdge = pyramid.edgeReverseMap[neighbour];
                         while (revEdge < pyramid.edgeReverseMap[neighbour + 1])
@@ -931,18 +923,18 @@ namespace Segmentation
                                 {
                                     if (Similarity(edge) > threshold)
                                     {
-                                        flag = false;
+                                        accept = false;
                                     }
                                     break;
                                 }
                             }
-                            if (!flag) { break; }
+                            if (!accept) { break; }
                             revEdge += 1;
                         }
                     }
                 }
 
-                if (flag)
+                if (accept)
                 {
                     accepted[acceptedCount] = neighbour;
                     acceptedCount += 1;
