@@ -317,7 +317,7 @@ namespace Photo_to_Cartoon
 			this.pbxImage.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
 			this.pbxImage.TabIndex = 12;
 			this.pbxImage.TabStop = false;
-			this.pbxImage.MouseUp += new System.Windows.Forms.MouseEventHandler(this.pbxPhoto_MouseUp);
+			this.pbxImage.MouseUp += new System.Windows.Forms.MouseEventHandler(this.pbxImage_MouseUp);
 			this.pbxImage.MouseMove += new System.Windows.Forms.MouseEventHandler(this.pbxImage_MouseMove);
 			this.pbxImage.MouseDown += new System.Windows.Forms.MouseEventHandler(this.pbxImage_MouseDown);
 			// 
@@ -1238,7 +1238,7 @@ namespace Photo_to_Cartoon
 		/// Wired to pbxImage.MouseUp; converts the click from box coordinates to image coordinates
 		/// and applies the current mode's edit.
 		/// </summary>
-		private void pbxPhoto_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
+		private void pbxImage_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			// Box-to-image scale; with a 480-wide box over a 1600-wide image zoom is 0.3, so a
 			// click at (150, 90) maps to (500, 300).
@@ -2267,7 +2267,7 @@ namespace Photo_to_Cartoon
 			//Tutorial check
 			tutorialPromptTimer.Start();
 
-			// Sixteen empty custom colours give the shift in pbxPhoto_MouseUp a known starting
+			// Sixteen empty custom colours give the shift in pbxImage_MouseUp a known starting
 			// list.
 			crdReplaceColor.CustomColors = new int[16];
 		}

@@ -213,7 +213,7 @@ namespace Tests
 		void ClickImage(double fx, double fy, MouseButtons button = MouseButtons.Left)
 		{
 			PictureBox box = Get<PictureBox>("pbxImage");
-			Call("pbxPhoto_MouseUp", box, new MouseEventArgs(button, 1, (int)(box.Width * fx), (int)(box.Height * fy), 0));
+			Call("pbxImage_MouseUp", box, new MouseEventArgs(button, 1, (int)(box.Width * fx), (int)(box.Height * fy), 0));
 		}
 
 		// The image pixel under a fraction of the picture box.
