@@ -1119,8 +1119,8 @@ namespace Photo_to_Cartoon
 						{
 							// The smaller ratio makes the longer side 3000; for 6000x4000 it is
 							// min(0.5, 0.75) = 0.5, giving 3000x2000.
-							float four = Math.Min(3000.0f / bitmap.Width, 3000.0f / bitmap.Height);
-							photo = new Bitmap((int)(four * bitmap.Width), (int)(four * bitmap.Height));
+							float shrink = Math.Min(3000.0f / bitmap.Width, 3000.0f / bitmap.Height);
+							photo = new Bitmap((int)(shrink * bitmap.Width), (int)(shrink * bitmap.Height));
 							Graphics g = Graphics.FromImage(photo);
 							g.DrawImage(bitmap, new Rectangle(0, 0, photo.Width, photo.Height), 0, 0, bitmap.Width, bitmap.Height, GraphicsUnit.Pixel);
 							g.Dispose();
@@ -1128,31 +1128,31 @@ namespace Photo_to_Cartoon
 						bitmap.Dispose();
 						
 						// Fits the thumbnail inside 144x128 keeping aspect ratio; for 3000x2000,
-						// three = min(0.048, 0.064) = 0.048, giving 144x96.
-						float three = Math.Min(144.0f / (float)photo.Width, 128.0f / (float)photo.Height);
-						pbxPhoto.Width = (int)(three * (float)photo.Width);
-						pbxPhoto.Height = (int)(three * (float)photo.Height);
+						// thumbnailZoom = min(0.048, 0.064) = 0.048, giving 144x96.
+						float thumbnailZoom = Math.Min(144.0f / (float)photo.Width, 128.0f / (float)photo.Height);
+						pbxPhoto.Width = (int)(thumbnailZoom * (float)photo.Width);
+						pbxPhoto.Height = (int)(thumbnailZoom * (float)photo.Height);
 						pbxPhoto.Image = photo;
 						
 						// Space right of the 320-pixel control column, never less than 480x592, so
 						// a small window still gets a usable view.
-						float one = this.ClientSize.Width - 320;
-						float two = this.ClientSize.Height - 8;
-						if (one < 480)
+						float viewWidth = this.ClientSize.Width - 320;
+						float viewHeight = this.ClientSize.Height - 8;
+						if (viewWidth < 480)
 						{
-							one = 480;
+							viewWidth = 480;
 						}
-						if (two < 592)
+						if (viewHeight < 592)
 						{
-							two = 592;
+							viewHeight = 592;
 						}
 						// par is an integer upscale factor for small photos; with a 480x592 area
 						// and a 400x300 photo, par = ceil(2144 / 700) = 4, while a 3000x2000 photo
 						// gives ceil(0.43) = 1.
-						float par = (float)Math.Ceiling((float)(2 * (one + two) / (float)(photo.Width + photo.Height)));
+						float par = (float)Math.Ceiling((float)(2 * (viewWidth + viewHeight) / (float)(photo.Width + photo.Height)));
 						// Fits the par-scaled image into the view area; for 400x300 with par 4,
 						// zoom = min(480/1600, 592/1200) = 0.3, so the box is 480x360.
-						float zoom = (float)Math.Min(one / (float)(photo.Width * (par)), two / (float)(photo.Height * (par)));
+						float zoom = (float)Math.Min(viewWidth / (float)(photo.Width * (par)), viewHeight / (float)(photo.Height * (par)));
 
 						// The main view stays hidden until timer_Tick has a finished image to
 						// show.
