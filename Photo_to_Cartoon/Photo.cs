@@ -1149,10 +1149,10 @@ namespace Photo_to_Cartoon
 						// par is an integer upscale factor for small photos; with a 480x592 area
 						// and a 400x300 photo, par = ceil(2144 / 700) = 4, while a 3000x2000 photo
 						// gives ceil(0.43) = 1.
-						float par = (float)Math.Ceiling((float)(2 * (viewWidth + viewHeight) / (float)(photo.Width + photo.Height)));
+						float par = (float)Math.Ceiling(2 * (viewWidth + viewHeight) / (float)(photo.Width + photo.Height));
 						// Fits the par-scaled image into the view area; for 400x300 with par 4,
 						// zoom = min(480/1600, 592/1200) = 0.3, so the box is 480x360.
-						float zoom = (float)Math.Min(viewWidth / (float)(photo.Width * (par)), viewHeight / (float)(photo.Height * (par)));
+						float zoom = Math.Min(viewWidth / (photo.Width * par), viewHeight / (photo.Height * par));
 
 						// The main view stays hidden until timer_Tick has a finished image to
 						// show.
@@ -1242,7 +1242,7 @@ namespace Photo_to_Cartoon
 		{
 			// Box-to-image scale; with a 480-wide box over a 1600-wide image zoom is 0.3, so a
 			// click at (150, 90) maps to (500, 300).
-			float zoom = (float)Math.Min((float)pbxImage.Width / (float)pbxImage.Image.Width, (float)pbxImage.Height / (float)pbxImage.Image.Height);
+			float zoom = Math.Min((float)pbxImage.Width / (float)pbxImage.Image.Width, (float)pbxImage.Height / (float)pbxImage.Image.Height);
 			if (state == (int)States.Split)
 			{
 				// Split changes the segmentation and UpdateImage redraws it.
@@ -1770,13 +1770,13 @@ namespace Photo_to_Cartoon
 				height = pdtPrint.PrinterSettings.DefaultPageSettings.PaperSize.Height;
 			}
 			//printing
-			float zoom = (float)Math.Min((float)width / (float)saveWidth, (float)height / (float)saveHeight);
+			float zoom = Math.Min((float)width / (float)saveWidth, (float)height / (float)saveHeight);
 			if (zoom > 1)
 			{
 				zoom = 1;
 			}
-			width = (int)Math.Round((float)(zoom * saveWidth));
-			height = (int)Math.Round((float)(zoom * saveHeight));
+			width = (int)Math.Round(zoom * saveWidth);
+			height = (int)Math.Round(zoom * saveHeight);
 			Graphics g = e.Graphics;
 			// The whole image is scaled into the computed rectangle at the page origin.
 			g.DrawImage(image, new Rectangle(0, 0, width, height), 0, 0, image.Width, image.Height, GraphicsUnit.Pixel);
@@ -1805,7 +1805,7 @@ namespace Photo_to_Cartoon
 				{
 					// Unparseable text is replaced with the last good width; zero or negative
 					// falls back to the image width.
-					saveWidth = Int32.Parse(tbxWidth.Text.ToString());
+					saveWidth = Int32.Parse(tbxWidth.Text);
 					if (saveWidth <= 0)
 					{
 						saveWidth = image.Width;
@@ -1837,7 +1837,7 @@ namespace Photo_to_Cartoon
 			{
 				try
 				{
-					saveHeight = Int32.Parse(tbxHeight.Text.ToString());
+					saveHeight = Int32.Parse(tbxHeight.Text);
 					if (saveHeight <= 0)
 					{
 						saveHeight = image.Height;
