@@ -317,7 +317,7 @@ namespace Photo_to_Cartoon
 			this.pbxImage.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
 			this.pbxImage.TabIndex = 12;
 			this.pbxImage.TabStop = false;
-			this.pbxImage.MouseUp += new System.Windows.Forms.MouseEventHandler(this.pbxPhoto_MouseUp);
+			this.pbxImage.MouseUp += new System.Windows.Forms.MouseEventHandler(this.pbxImage_MouseUp);
 			this.pbxImage.MouseMove += new System.Windows.Forms.MouseEventHandler(this.pbxImage_MouseMove);
 			this.pbxImage.MouseDown += new System.Windows.Forms.MouseEventHandler(this.pbxImage_MouseDown);
 			// 
@@ -1119,8 +1119,8 @@ namespace Photo_to_Cartoon
 						{
 							// The smaller ratio makes the longer side 3000; for 6000x4000 it is
 							// min(0.5, 0.75) = 0.5, giving 3000x2000.
-							float four = Math.Min(3000.0f / bitmap.Width, 3000.0f / bitmap.Height);
-							photo = new Bitmap((int)(four * bitmap.Width), (int)(four * bitmap.Height));
+							float shrink = Math.Min(3000.0f / bitmap.Width, 3000.0f / bitmap.Height);
+							photo = new Bitmap((int)(shrink * bitmap.Width), (int)(shrink * bitmap.Height));
 							Graphics g = Graphics.FromImage(photo);
 							g.DrawImage(bitmap, new Rectangle(0, 0, photo.Width, photo.Height), 0, 0, bitmap.Width, bitmap.Height, GraphicsUnit.Pixel);
 							g.Dispose();
@@ -1128,31 +1128,31 @@ namespace Photo_to_Cartoon
 						bitmap.Dispose();
 						
 						// Fits the thumbnail inside 144x128 keeping aspect ratio; for 3000x2000,
-						// three = min(0.048, 0.064) = 0.048, giving 144x96.
-						float three = Math.Min(144.0f / (float)photo.Width, 128.0f / (float)photo.Height);
-						pbxPhoto.Width = (int)(three * (float)photo.Width);
-						pbxPhoto.Height = (int)(three * (float)photo.Height);
+						// thumbnailZoom = min(0.048, 0.064) = 0.048, giving 144x96.
+						float thumbnailZoom = Math.Min(144.0f / (float)photo.Width, 128.0f / (float)photo.Height);
+						pbxPhoto.Width = (int)(thumbnailZoom * (float)photo.Width);
+						pbxPhoto.Height = (int)(thumbnailZoom * (float)photo.Height);
 						pbxPhoto.Image = photo;
 						
 						// Space right of the 320-pixel control column, never less than 480x592, so
 						// a small window still gets a usable view.
-						float one = this.ClientSize.Width - 320;
-						float two = this.ClientSize.Height - 8;
-						if (one < 480)
+						float viewWidth = this.ClientSize.Width - 320;
+						float viewHeight = this.ClientSize.Height - 8;
+						if (viewWidth < 480)
 						{
-							one = 480;
+							viewWidth = 480;
 						}
-						if (two < 592)
+						if (viewHeight < 592)
 						{
-							two = 592;
+							viewHeight = 592;
 						}
 						// par is an integer upscale factor for small photos; with a 480x592 area
 						// and a 400x300 photo, par = ceil(2144 / 700) = 4, while a 3000x2000 photo
 						// gives ceil(0.43) = 1.
-						float par = (float)Math.Ceiling((float)(2 * (one + two) / (float)(photo.Width + photo.Height)));
+						float par = (float)Math.Ceiling(2 * (viewWidth + viewHeight) / (float)(photo.Width + photo.Height));
 						// Fits the par-scaled image into the view area; for 400x300 with par 4,
 						// zoom = min(480/1600, 592/1200) = 0.3, so the box is 480x360.
-						float zoom = (float)Math.Min(one / (float)(photo.Width * (par)), two / (float)(photo.Height * (par)));
+						float zoom = Math.Min(viewWidth / (photo.Width * par), viewHeight / (photo.Height * par));
 
 						// The main view stays hidden until timer_Tick has a finished image to
 						// show.
@@ -1238,11 +1238,11 @@ namespace Photo_to_Cartoon
 		/// Wired to pbxImage.MouseUp; converts the click from box coordinates to image coordinates
 		/// and applies the current mode's edit.
 		/// </summary>
-		private void pbxPhoto_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
+		private void pbxImage_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			// Box-to-image scale; with a 480-wide box over a 1600-wide image zoom is 0.3, so a
 			// click at (150, 90) maps to (500, 300).
-			float zoom = (float)Math.Min((float)pbxImage.Width / (float)pbxImage.Image.Width, (float)pbxImage.Height / (float)pbxImage.Image.Height);
+			float zoom = Math.Min((float)pbxImage.Width / (float)pbxImage.Image.Width, (float)pbxImage.Height / (float)pbxImage.Image.Height);
 			if (state == (int)States.Split)
 			{
 				// Split changes the segmentation and UpdateImage redraws it.
@@ -1770,13 +1770,13 @@ namespace Photo_to_Cartoon
 				height = pdtPrint.PrinterSettings.DefaultPageSettings.PaperSize.Height;
 			}
 			//printing
-			float zoom = (float)Math.Min((float)width / (float)saveWidth, (float)height / (float)saveHeight);
+			float zoom = Math.Min((float)width / (float)saveWidth, (float)height / (float)saveHeight);
 			if (zoom > 1)
 			{
 				zoom = 1;
 			}
-			width = (int)Math.Round((float)(zoom * saveWidth));
-			height = (int)Math.Round((float)(zoom * saveHeight));
+			width = (int)Math.Round(zoom * saveWidth);
+			height = (int)Math.Round(zoom * saveHeight);
 			Graphics g = e.Graphics;
 			// The whole image is scaled into the computed rectangle at the page origin.
 			g.DrawImage(image, new Rectangle(0, 0, width, height), 0, 0, image.Width, image.Height, GraphicsUnit.Pixel);
@@ -1805,7 +1805,7 @@ namespace Photo_to_Cartoon
 				{
 					// Unparseable text is replaced with the last good width; zero or negative
 					// falls back to the image width.
-					saveWidth = Int32.Parse(tbxWidth.Text.ToString());
+					saveWidth = Int32.Parse(tbxWidth.Text);
 					if (saveWidth <= 0)
 					{
 						saveWidth = image.Width;
@@ -1837,7 +1837,7 @@ namespace Photo_to_Cartoon
 			{
 				try
 				{
-					saveHeight = Int32.Parse(tbxHeight.Text.ToString());
+					saveHeight = Int32.Parse(tbxHeight.Text);
 					if (saveHeight <= 0)
 					{
 						saveHeight = image.Height;
@@ -2267,7 +2267,7 @@ namespace Photo_to_Cartoon
 			//Tutorial check
 			tutorialPromptTimer.Start();
 
-			// Sixteen empty custom colours give the shift in pbxPhoto_MouseUp a known starting
+			// Sixteen empty custom colours give the shift in pbxImage_MouseUp a known starting
 			// list.
 			crdReplaceColor.CustomColors = new int[16];
 		}
