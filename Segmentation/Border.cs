@@ -314,32 +314,32 @@ namespace Segmentation
 				Piece p = (Piece) assembly.pieces[0];
 				assembly.length += p.pixels.GetLength(0);
 				this.length += p.pixels.GetLength(0);
-				Point callBack;
-				Point closeUp;
+				Point start;
+				Point end;
 				if ( p.rightGroupId == groupId )
 				{
-					callBack = p.pixels[0];
-					closeUp = p.pixels[p.pixels.GetLength(0)-1];
+					start = p.pixels[0];
+					end = p.pixels[p.pixels.GetLength(0)-1];
 				}
 				else
 				{
-					callBack = p.pixels[p.pixels.GetLength(0)-1];
-					closeUp = p.pixels[0];
+					start = p.pixels[p.pixels.GetLength(0)-1];
+					end = p.pixels[0];
 				}
 				
-				while ( closeUp != callBack )
+				while ( end != start )
 				{
-					if ( closeUp.X == 0 || closeUp.X == width || closeUp.Y == 0 || closeUp.Y == height )
+					if ( end.X == 0 || end.X == width || end.Y == 0 || end.Y == height )
 					{
 						int dist = 2 * ( width + height ) + 1;
-						Point tempCallBack = new Point(-1,-1);
+						Point nearestStart = new Point(-1,-1);
 
-						if ( callBack.X == 0 || callBack.X == width || callBack.Y == 0 || callBack.Y == height )
+						if ( start.X == 0 || start.X == width || start.Y == 0 || start.Y == height )
 						{
-							int temp = RectDist(closeUp,callBack,width,height);
+							int temp = RectDist(end,start,width,height);
 							if ( temp < dist )
 							{
-								tempCallBack = callBack;
+								nearestStart = start;
 								dist = temp;
 							}
 						}
@@ -360,18 +360,18 @@ namespace Segmentation
 
 							if ( pStart.X == 0 || pStart.X == width || pStart.Y == 0 || pStart.Y == height )
 							{
-								int temp = RectDist(closeUp,pStart,width,height);
+								int temp = RectDist(end,pStart,width,height);
 								if ( temp < dist )
 								{
-									tempCallBack = pStart;
+									nearestStart = pStart;
 									dist = temp;
 								}
 							}
 						}
 
-						Piece tempPiece = new Piece(0,-1,groupId,RectPath(closeUp,tempCallBack,width,height));
+						Piece tempPiece = new Piece(0,-1,groupId,RectPath(end,nearestStart,width,height));
 						assembly.pieces.Add(tempPiece);
-						closeUp = tempPiece.pixels[tempPiece.pixels.GetLength(0)-1];
+						end = tempPiece.pixels[tempPiece.pixels.GetLength(0)-1];
 					}
 
 					for ( int ot = 0; ot < pieces.Count; ot ++ )
@@ -391,12 +391,12 @@ namespace Segmentation
 							pEnd = p.pixels[0];
 						}
 
-						if ( pStart == closeUp )
+						if ( pStart == end )
 						{
 							assembly.pieces.Add(p);
 							assembly.length += p.pixels.GetLength(0);
 							this.length += p.pixels.GetLength(0);
-							closeUp = pEnd;
+							end = pEnd;
 							pieces.RemoveAt(ot);
 							break;
 						}
