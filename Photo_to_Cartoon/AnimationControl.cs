@@ -1013,8 +1013,7 @@ namespace Photo_to_Cartoon
             rtbText.Size = new Size(150, 25);
             rtbText.Location = new Point(48, 10);
             rtbText.Multiline = false;
-            // The handler runs on KeyDown, so Enter is handled before the box
-            // processes the key.
+            // The handler runs on KeyDown, so Enter is handled before the box processes the key.
             rtbText.KeyDown += new KeyEventHandler(richTextBox_KeyDown);
             rtbText.TextChanged += new EventHandler(richTextBox_TextChanged);
             rtbText.GotFocus += new EventHandler(richTextBox_GotFocus);

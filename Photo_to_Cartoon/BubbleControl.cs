@@ -144,9 +144,9 @@ namespace Photo_to_Cartoon
             if (isResizing)
             {
                 // Shrinking is allowed only while the control is larger than MinimumSize (50 by
-                // 30), and stops at that size. Growing is allowed while the resize handle stays inside the parent.
-                // Example: on a 600 pixel high parent, a 30 pixel downward drag adds 0.05 to
-                // bubble.height.
+                // 30), and stops at that size. Growing is allowed while the resize handle stays
+                // inside the parent. Example: on a 600 pixel high parent, a 30 pixel downward
+                // drag adds 0.05 to bubble.height.
                 if (this.Width > this.MinimumSize.Width || e.X - resizerX > 0)
                     //  check control will be on the panel after resizing
                     if (e.X - resizerX + pbxResize.Right + this.Left < this.Parent.Width)
